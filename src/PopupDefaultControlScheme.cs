@@ -1,0 +1,219 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class PopupDefaultControlScheme : MonoBehaviour
+{
+	private GameObject content;
+
+	private string selected = string.Empty;
+
+	private bool entered;
+
+	private bool exited;
+
+	private float currentTime = -1f;
+
+	private float deltaTime;
+
+	private string controlScheme;
+
+	public virtual void Awake()
+	{
+		Startup.Init();
+		Time.timeScale = 0f;
+		gameObject.name = gameObject.name.Split(new char[] { "("[0] })[0];
+		content = transform.Find("Content").gameObject;
+		float croppedPixels;
+		int y = 1364;
+		Vector3 startPosition = content.transform.localPosition;
+		startPosition.y = y;
+		content.transform.localPosition = startPosition;
+		croppedPixels = SingleTouch.Instance().GetCroppedPixels2();
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+		DeltaTime();
+		AnimateEnter();
+		// With a single level, OnClick goes straight to OnExit, so no exit slide runs.
+		if (!(Levels.Instance().levels.Length <= 1))
+		{
+			AnimateExit();
+		}
+	}
+
+	public virtual void AnimateEnter()
+	{
+		if (entered)
+		{
+			return;
+		}
+		if (selected.Length != 0)
+		{
+			return;
+		}
+		float y = 0f;
+		float num = Mathf.Abs(content.transform.localPosition.y - y);
+		num *= 15f;
+		if (!(num <= 2500f))
+		{
+			num = 2500f;
+		}
+		if (!(num >= 100f))
+		{
+			num = 100f;
+		}
+		float newY = content.transform.localPosition.y - num * deltaTime;
+		if (!(newY > y))
+		{
+			newY = y;
+			entered = true;
+		}
+		Vector3 position = content.transform.localPosition;
+		position.y = newY;
+		content.transform.localPosition = position;
+	}
+
+	public virtual void AnimateExit()
+	{
+		if (exited)
+		{
+			return;
+		}
+		if (selected.Length == 0)
+		{
+			return;
+		}
+		float y = 1364f;
+		float num = Mathf.Abs(y) - Mathf.Abs(content.transform.localPosition.y - y);
+		num *= 15f;
+		if (!(num <= 2500f))
+		{
+			num = 2500f;
+		}
+		if (!(num >= 100f))
+		{
+			num = 100f;
+		}
+		float newY = content.transform.localPosition.y + num * deltaTime;
+		if (!(newY < y))
+		{
+			newY = y;
+			exited = true;
+		}
+		Vector3 position = content.transform.localPosition;
+		position.y = newY;
+		content.transform.localPosition = position;
+		if (exited)
+		{
+			OnExit();
+		}
+	}
+
+	public virtual void OnClick(string target)
+	{
+		// BtnClose is ignored, so the player has to pick a control scheme to leave this popup.
+		if (target == "BtnClose")
+		{
+			return;
+		}
+		selected = target;
+		Component[] componentsInChildren = content.GetComponentsInChildren(typeof(Collider));
+		int i = 0;
+		while (i < componentsInChildren.Length)
+		{
+			(componentsInChildren[i] as Collider).enabled = false;
+			int num = i + 1;
+			i = num;
+		}
+		Sound.Instance().sfxClickButton.Play();
+		// With more than one level, OnExit waits for the exit slide to finish; otherwise it runs
+		// right away.
+		if (Levels.Instance().levels.Length > 1)
+		{
+			return;
+		}
+		OnExit();
+	}
+
+	public virtual void OnExit()
+	{
+		if (Levels.Instance().levels.Length > 1)
+		{
+			// More than one level opens level selection; a single level loads Gameplay directly.
+			Popups.Instance().CloseCurrentAndOpenNew("Popups/PopupSelectLevel");
+		}
+		else
+		{
+			Scenes.Instance().LoadScene("Gameplay");
+		}
+	}
+
+	public virtual void OnClickControlScheme(string value)
+	{
+		PopupDefaultControlScheme popupDefaultControlScheme = this;
+		// The scheme is stored in lower case so it matches the lower-cased child names in
+		// RenderControlScheme.
+		SetControlScheme(value.ToLower());
+		popupDefaultControlScheme.RenderControlScheme();
+		OnClick(value);
+	}
+
+	public virtual void SetControlScheme(string value)
+	{
+		controlScheme = value;
+		PlayerPrefs.SetString("ControlScheme", controlScheme);
+	}
+
+	private void RenderControlScheme()
+	{
+		GameObject gameObject = GameObject.Find("ControlSchemes");
+		System.Collections.IEnumerator enumerator = gameObject.transform.GetEnumerator();
+		while (enumerator.MoveNext())
+		{
+			object current = enumerator.Current;
+			Transform transform = current as Transform;
+			// Children without a collider are not scheme buttons and are skipped.
+			if (!(transform.gameObject.collider))
+			{
+				continue;
+			}
+			if (transform.gameObject.name.ToLower() == controlScheme)
+			{
+				// The chosen scheme is tinted and made unclickable; every other button goes back
+				// to white and clickable.
+				transform.gameObject.renderer.material.color = new Color(0.902f, 0.098f, 0.224f);
+				transform.collider.enabled = false;
+			}
+			else
+			{
+				transform.gameObject.renderer.material.color = new Color(1f, 1f, 1f);
+				transform.collider.enabled = true;
+			}
+		}
+	}
+
+	public virtual void DeltaTime()
+	{
+		if (!(currentTime >= 0f))
+		{
+			currentTime = Time.realtimeSinceStartup;
+		}
+		deltaTime = Time.realtimeSinceStartup - currentTime;
+		currentTime = Time.realtimeSinceStartup;
+		if (!(deltaTime <= Time.maximumDeltaTime))
+		{
+			deltaTime = Time.maximumDeltaTime;
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

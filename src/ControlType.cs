@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum ControlType
+{
+	accelerometer,
+	tap,
+	swipe
+}

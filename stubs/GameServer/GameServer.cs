@@ -33,6 +33,8 @@ namespace GameServerStandIn
 		private Thread acceptor;
 		private static byte[] png;
 
+		public int Port => port;
+
 		public GameServer(int port)
 		{
 			this.port = port;

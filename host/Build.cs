@@ -96,11 +96,15 @@ namespace Runner
 			return animation;
 		}
 
-		/// <summary>A popup prefab: root tagged Popup with its script and camera, placed apart from the scenes, and its Content.</summary>
+		/// <summary>
+		/// A popup prefab: root tagged Popup with its script and camera, placed apart from the scenes, its Content, and a
+		/// Tint behind the content that takes the taps meant for the screen under the popup.
+		/// </summary>
 		public static GameObject Popup<T>(string name, int slot, out GameObject content) where T : Component
 		{
 			var root = Root<T>(name, "Popup", 5000 * (slot + 1), 10 + slot);
 			content = Obj("Content", root);
+			Tappable("Tint", root, 0, 0, 2000, 2000).transform.localPosition = new Vector3(0, 0, 100);
 			return root;
 		}
 	}

@@ -72,9 +72,12 @@ namespace Runner
 
 		private static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 
+		/// <summary>Touches the named object where it is seen, or the screen point "X Y" in pixels.</summary>
 		public bool Tap(string name)
 		{
-			var at = Find(name);
+			var xy = name.Split(' ');
+			var at = xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+				&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y) ? new Vector3(x, y, 0) : Find(name);
 			if (at == null)
 			{
 				print("nothing to tap: " + name);

@@ -17,6 +17,8 @@ namespace Runner
 			Host.DefineLayer(8, "EnemyCollider");
 			Host.DefineLayer(9, "PowerupCollider");
 			Menus.Register();
+			Screens.Register();
+			Run.Register();
 			Host.Start("Splash");
 		}
 	}

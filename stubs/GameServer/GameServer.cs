@@ -44,6 +44,9 @@ namespace GameServerStandIn
 		/// <summary>The contest now running; null means no contest.</summary>
 		public ContestInfo CurrentContest { get { lock (gate) return contest; } set { lock (gate) contest = value; } }
 
+		/// <summary>What ingameads/rss.txt serves instead of the default news line; null serves the default.</summary>
+		public string News { get; set; }
+
 		/// <summary>A copy of the contest entries received so far.</summary>
 		public IReadOnlyList<ContestEntry> Entries { get { lock (gate) return entries.ToArray(); } }
 
@@ -96,7 +99,7 @@ namespace GameServerStandIn
 		{
 			string me = "http://127.0.0.1:" + port + "/";
 			if (path == "/ingameads/rss.txt")
-				Reply(context, 200, "Welcome to the game! Read the <a href=\"" + me + "news.htm\">latest news</a> from the field.");
+				Reply(context, 200, News ?? "Welcome to the game! Read the <a href=\"" + me + "news.htm\">latest news</a> from the field.");
 			else if (Regex.IsMatch(path, "^/ingameads/ad_web[0-9]+\\.png$"))
 				Reply(context, 200, "image/png", Png());
 			else if (path == "/social_media/index.htm" || path == "/news.htm")
@@ -135,7 +138,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>"player,score" lines, best first (ties in order received), at most 10; "none" when empty.</summary>
-		private string Scores(string category)
+		public string Scores(string category)
 		{
 			lock (gate)
 			{

@@ -126,8 +126,19 @@ namespace UnityEngine
 	public static class Physics
 	{
 		private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		private static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
 
-		internal static void Reset() => touching.Clear();
+		internal static void Reset()
+		{
+			touching.Clear();
+			ignored.Clear();
+		}
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
+			else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+		}
 
 		private static IEnumerable<Collider> Live() =>
 			World.objects.Where(o => o.active && !o.destroyed).SelectMany(o => o.GetComponents().OfType<Collider>())
@@ -163,6 +174,7 @@ namespace UnityEngine
 					var rbA = bodies[trigger];
 					var rbB = bodies[other];
 					if ((rbA == null && rbB == null) || (rbA != null && (object)rbA == rbB)) continue;
+					if (ignored.Contains((trigger.gameObject.layer, other.gameObject.layer))) continue;
 					if (Shapes.Overlap(shapes[trigger], shapes[other])) now.Add((trigger, other));
 				}
 			var previous = touching;

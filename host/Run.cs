@@ -58,7 +58,7 @@ namespace Runner
 			Host.RegisterPrefab("Popups/PopupRecovery", () => Menus.Choice<PopupRecovery>("PopupRecovery", 9, "BtnUseRecovery", "BtnSaveIt"));
 			Host.RegisterPrefab("Popups/PopupConnecting", () => Root<PopupConnecting>("PopupConnecting", "Popup", 5000 * 11, 20));
 			Host.RegisterPrefab("Popups/PopupBonusGame", BonusGamePrefab);
-			Host.RegisterPrefab("Popups/PopupEnterName", EnterNamePrefab);
+			Host.RegisterPrefab("Popups/PopupEnterName", () => Screens.TypingPopup<PopupEnterName>("PopupEnterName", 12, out _));
 			Host.RegisterPrefab("Popups/PopupGameOver", GameOverPrefab);
 		}
 
@@ -276,19 +276,6 @@ namespace Runner
 			background.GetComponent<BoxCollider>().size = new Vector3(768, 1152, 1);
 			background.transform.localPosition = new Vector3(0, 0, 50);
 			Quad("TapToContinue", content, 0, -300, 300, 60);
-			return root;
-		}
-
-		private static GameObject EnterNamePrefab()
-		{
-			var root = Popup<PopupEnterName>("PopupEnterName", 12, out var content);
-			var blocker = Tappable("Blocker", root, 0, 0, 768, 1152);
-			blocker.transform.localPosition = new Vector3(0, 0, -50);
-			Button("BtnClose", content, 250, 350, "Popup");
-			Button("BtnSubmit", content, 0, -150, "Popup");
-			Button("BtnPlayer", content, 0, 50, "Popup").GetComponent<BoxCollider>().size = new Vector3(400, 80, 10);
-			Label("TxtPlayer", content, 0, 50, "", 16);
-			Quad("Cursor", content, 0, 50, 4, 40);
 			return root;
 		}
 

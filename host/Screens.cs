@@ -91,7 +91,8 @@ namespace Runner
 		private static void TopScoresScene()
 		{
 			var content = Obj("Content", Root<TopScores>("TopScores", "Scene"));
-			Button("BtnToggleCategory", content, 0, 450, "Scene", "OnClickBtnToggleCategory", "");
+			// Its texture offset is TopScores' (the Game or Monthly half), not the press animation's.
+			Button("BtnToggleCategory", content, 0, 450, "Scene", "OnClickBtnToggleCategory", "").animateOnInput = false;
 			Label("TxtNames", content, -150, 200);
 			Label("TxtScores", content, 100, 200);
 			Label("TxtPlayer", content, 0, -250);

@@ -178,7 +178,7 @@ public class Gameplay : MonoBehaviour {
 		// back here, and SaveStats skips the second time.
 		if (player.bonusGames != 0) Popups.Instance().Open("Popups/PopupBonusGame");
 		else if (Achievements.Instance().GetAmountInQueue() != 0) Popups.Instance().Open("Popups/PopupAchievementEarned");
-		else StartCoroutine(Leaderboards.Instance().CheckIfGlobalScore((int)scroller.GetYards(), "game"));
+		else StartCoroutine(Leaderboards.Instance().CheckIfGlobalScore((int)scroller.GetYards(), "Game"));
 	}
 
 	public void OnPopupAchievementEarnedClosed () {

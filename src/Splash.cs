@@ -38,7 +38,7 @@ public class Splash : MonoBehaviour {
         if (!Advertisements.Instance().loaded) return;
         selected = "Title";
         PopupRateThisGame popupRateThisGame = null;
-        if (0 == PlayerPrefs.GetInt("NeverRate")) {
+        if (0 == PlayerPrefs.GetInt("NeverReview")) {
             // Rating a given version stops prompts until this number changes.
             var version = 4;
             if (PlayerPrefs.GetInt("LastRatedVersion") != version) {

@@ -24,7 +24,7 @@ public static class Text
 		}
 		// Removes the title and its marker from the body before wrapping.
 		value = value.Replace(title + "�", string.Empty);
-		if (Extensions.get_length(value) <= limit)
+		if (Extensions.get_length(value) <= limit && title.Length == 0)
 		{
 			return value;
 		}

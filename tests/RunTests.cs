@@ -21,10 +21,12 @@ public class RunTests
 	/// <summary>Runs on, touching nothing, until the runner is tackled and the chain opens the popup, then lets it slide in.</summary>
 	private static void RunUntil(Play play, string popup)
 	{
-		for (int i = 0; i < 240 && !GameObject.Find(popup); i++) play.Wait(0.5f);
-		Assert.True(GameObject.Find(popup), popup + " never opened\n" + string.Join("\n", play.Log.Where(l => !l.StartsWith("sound")).TakeLast(15)));
+		for (int i = 0; i < 240 && !Open(popup); i++) play.Wait(0.5f);
+		Assert.True(Open(popup), popup + " never opened\n" + string.Join("\n", play.Log.Where(l => !l.StartsWith("sound")).TakeLast(15)));
 		play.Wait(1.5f);
 	}
+
+	private static bool Open(string popup) => GameObject.Find(popup) || GameObject.Find(popup + "(Clone)");
 
 	[Fact]
 	public void ARunAdvancesSpawnsEnemiesAndCoinsAndChangesLanesOnTap()
@@ -101,7 +103,7 @@ public class RunTests
 		Assert.Contains("+ 50 coins!", play.Text("Label1"));
 		play.Tap("BtnClose");
 		play.Wait(2);
-		Assert.False(GameObject.Find("PopupAchievementEarned"));
+		Assert.False(Open("PopupAchievementEarned"));
 		Assert.Equal(0, Achievements.Instance().GetAmountInQueue());
 	}
 
@@ -120,6 +122,7 @@ public class RunTests
 		play.Tap("BtnPlayer");
 		play.Device.Run("type zqx");
 		play.Device.Run("key Return");
+		play.Wait(1);
 		play.Tap("BtnSubmit");
 		RunUntil(play, "PopupGameOver");
 		Assert.Equal(yards + "  yds", play.Text("TxtYards"));

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static bool prefabMode;
 		internal static string pendingLevel;
 		private static float fixedAccumulator;
+		private static int frame;
 
 		internal static void Register(Component c)
 		{
@@ -57,6 +58,7 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
+			frame++;
 			Time.BeginFrame();
 			if (Time.timeScale > 0)
 			{
@@ -175,6 +177,7 @@ namespace UnityEngine
 			internal WWW www;
 			internal Coroutine waitFor;
 			internal bool done;
+			internal int advancedIn;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -206,7 +209,7 @@ namespace UnityEngine
 		{
 			foreach (var r in routines.ToArray())
 			{
-				if (r.done) continue;
+				if (r.done || r.advancedIn == frame) continue;
 				if (r.owner.destroyed || !r.owner.gameObject.active) { Finish(r); continue; }
 				if (r.www != null) { r.www.Wait(); r.www = null; }
 				else if (r.waitFor != null) { if (!r.waitFor.finished) continue; r.waitFor = null; }
@@ -215,9 +218,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs the routine to its next yield; a yielded IEnumerator runs to its end first.</summary>
+		/// <summary>Runs the routine to its next yield, which it waits for from the next frame on; a yielded IEnumerator runs to its end first.</summary>
 		private static void Advance(Routine r)
 		{
+			r.advancedIn = frame;
 			while (r.stack.Count > 0)
 			{
 				var top = r.stack.Peek();

@@ -142,7 +142,7 @@ namespace Runner
 			foreach (var go in Host.Objects)
 			{
 				var collider = go.GetComponent<Collider>();
-				if (!go.active || collider == null || !collider.enabled || Host.IsTrigger(collider)) continue;
+				if (!go.active || collider == null || !collider.enabled || collider.isTrigger) continue;
 				var cam = Host.CameraSeeing(collider.bounds.center);
 				if (cam == null || !cam.orthographic) continue;
 				var at = cam.WorldToScreenPoint(collider.bounds.center);

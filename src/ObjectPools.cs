@@ -23,8 +23,7 @@ public class ObjectPools : MonoBehaviour
 	private Dictionary<string, GameObject> singleObjects = new Dictionary<string, GameObject>();
 	
 	/// <summary>
-	/// A null prefab (an alternate that does not exist) makes no pool. A path pooled twice gets
-	/// the new copies added to its pool.
+	/// A null prefab (an alternate that does not exist) makes no pool.
 	/// </summary>
 	public virtual void InstantiatePool(string path, GameObject prefab, Type type, int count)
 	{
@@ -34,17 +33,7 @@ public class ObjectPools : MonoBehaviour
 		ObjectPool pool = new ObjectPool(prefab, type, count);
 		pool.path = path;
 		
-		ObjectPool existing;
-		if (pools.TryGetValue(path, out existing))
-		{
-			List<Behaviour> joined = new List<Behaviour>(existing.behaviours);
-			joined.AddRange(pool.behaviours);
-			existing.behaviours = joined.ToArray();
-		}
-		else
-		{
-			pools[path] = pool;
-		}
+		pools[path] = pool;
 		
 		bool enemiesAdded = false;
 		bool holesAdded = false;

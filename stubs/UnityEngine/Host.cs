@@ -74,8 +74,6 @@ namespace UnityEngine
 		/// <summary>The highest camera in whose view the point lies, or null.</summary>
 		public static Camera CameraSeeing(Vector3 world) => Camera.allCameras.OrderByDescending(c => c.depth).FirstOrDefault(c => c.Sees(world));
 
-		public static bool IsTrigger(Collider c) => c.isTrigger;
-
 		/// <summary>Loads the first scene at once.</summary>
 		public static void Start(string scene) => World.LoadLevelNow(scene);
 

@@ -42,6 +42,14 @@ public class RunTests
 	}
 
 	[Fact]
+	public void ANewYorkRunPlacesItsPropsOnTheTiles()
+	{
+		using var play = Start("NewYork");
+		play.Wait(3);
+		Assert.Contains(Host.Objects.Select(o => o.GetComponent<Prop>()), p => p != null && p.enabled && p.transform.parent.GetComponent<Tile>().enabled);
+	}
+
+	[Fact]
 	public void AStoredPowerupIsUsedFromItsSlotAndTheSlotEmpties()
 	{
 		using var play = Start("Field", "int Slots = 1", "string Slot_1 = Boost");

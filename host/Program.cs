@@ -25,6 +25,7 @@ namespace Runner
 			string line;
 			while ((line = Console.ReadLine()) != null)
 				if (!device.Run(line)) break;
+			Host.Quit();
 		}
 	}
 }

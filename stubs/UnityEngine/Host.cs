@@ -79,6 +79,13 @@ namespace UnityEngine
 
 		public static void Frame() => World.Frame();
 
+		/// <summary>The program ends: OnApplicationQuit goes to every behaviour, as Unity's player sends it.</summary>
+		public static void Quit()
+		{
+			foreach (var mb in World.behaviours.ToArray())
+				if (!mb.destroyed && mb.gameObject.active) World.Send(mb, "OnApplicationQuit");
+		}
+
 		public static void Touches(params Touch[] touches) => Input.current = touches;
 
 		public static Touch MakeTouch(int fingerId, Vector2 position, TouchPhase phase) => new Touch { id = fingerId, pos = position, touchPhase = phase };

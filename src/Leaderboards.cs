@@ -78,18 +78,7 @@ public class Leaderboards : MonoBehaviour
 		
 		Popups.Instance().Open("Popups/PopupConnecting");
 		
-		IEnumerator load = LoadGlobalScores(category);
-		try
-		{
-			while (load.MoveNext())
-				yield return load.Current;
-		}
-		finally
-		{
-			System.IDisposable disposable = load as System.IDisposable;
-			if (disposable != null)
-				disposable.Dispose();
-		}
+		yield return LoadGlobalScores(category);
 		
 		Popups.Instance().Close(string.Empty);
 		

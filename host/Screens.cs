@@ -16,7 +16,8 @@ namespace Runner
 			Host.RegisterScene("TopScores", TopScoresScene);
 			Host.RegisterScene("LoadingWebAdvertisement", () =>
 			{
-				var content = Obj("Content", Root<LoadingWebAdvertisement>("LoadingWebAdvertisement", "Scene"));
+				// Untagged: the back key goes to the object tagged Scene, and no script looks the loading screen up by that tag.
+				var content = Obj("Content", Root<LoadingWebAdvertisement>("LoadingWebAdvertisement", "Untagged"));
 				Quad("Hint", content, 0, 0, 640, 480);
 				Quad("Ad", content, 0, 400, 320, 50);
 			});

@@ -103,5 +103,8 @@ public class MenuTests
 		Assert.Equal(1f, Time.timeScale);
 		play.Wait(1);
 		Assert.Equal("LoadingWebAdvertisement", play.Scene);
+		play.Device.Key("Escape");	// ignored, the run still loads
+		play.Wait(8);
+		Assert.Equal("Gameplay", play.Scene);
 	}
 }

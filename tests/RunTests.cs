@@ -118,13 +118,16 @@ public class RunTests
 	[Fact]
 	public void GameOverSavesTheStatsAndAQualifyingScoreReachesTheBoard()
 	{
-		using var play = Start("Field", "int Coins = 7", "int Yards = 1000", "int PersonalBest = 5");
+		using var play = Start("Field", "int Coins = 7", "int Yards = 9950", "int PersonalBest = 5");
 		RunUntil(play, "PopupAchievementEarned");
 		int yards = (int)GameObject.Find("Scroller").GetComponent<Scroller>().GetYards();
 		int money = Runner.GetMoney();
-		Assert.Equal(7 + 50 + money, PlayerPrefs.GetInt("Coins"));
-		Assert.Equal(1000 + yards, PlayerPrefs.GetInt("Yards"));
+		Assert.Equal(7 + 50 + 500 + money, PlayerPrefs.GetInt("Coins"));	// First Down and Season Runner
+		Assert.Equal(9950 + yards, PlayerPrefs.GetInt("Yards"));
 		Assert.Equal(yards, PlayerPrefs.GetInt("PersonalBest"));
+		play.Tap("BtnClose");	// the next popup opens in the same frame
+		play.Wait(1.5f);
+		Assert.Contains("+ 50 coins!", play.Text("Label1"));
 		play.Tap("BtnClose");
 		RunUntil(play, "PopupEnterName");
 		play.Tap("BtnPlayer");

@@ -29,6 +29,7 @@ namespace Runner
 				case "tilt": Host.Acceleration = new Vector3(Number(args, 0), Number(args, 1), 0); Step(); break;
 				case "key": Key(rest); break;
 				case "type": Host.Type(rest); Step(); break;
+				case "away": Host.Pause(true); Step(); Host.Pause(false); Step(); break;
 				case "show": Show(); break;
 				case "quit": return false;
 				default: print("unknown command: " + words[0]); break;

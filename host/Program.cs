@@ -21,6 +21,7 @@ namespace Runner
 			if (Environment.GetEnvironmentVariable("SERVER") != "off") server.Start();
 			Stage.Boot(prefs, int.Parse(screen[0]), int.Parse(screen[1]),
 				screen.Length > 2 ? float.Parse(screen[2], CultureInfo.InvariantCulture) : 326, Enum.Parse<RuntimePlatform>(platform, true));
+			if (Environment.GetEnvironmentVariable("NETWORK") == "off") Host.Reachability = NetworkReachability.NotReachable;
 			var device = new Device(Host.Output);
 			string line;
 			while ((line = Console.ReadLine()) != null)

@@ -102,12 +102,12 @@ namespace Runner
 				Button(buttons[i], content, -270 + 180 * i, -450, "Scene", i < 2 ? "OnClickSocialMedia" : "OnClick");
 		}
 
-		/// <summary>Shop's and Trophies' Content: ScrollPane (rows stack down from y 300), the bottom masks and arrow,
+		/// <summary>Shop's and Trophies' Content: ScrollPane (rows stack down from y 300) with its arrows, the bottom masks,
 		/// TopLayer/BtnHome, and behind the rows a drag area that starts a scroll.</summary>
 		private static GameObject ScrollingContent(GameObject root)
 		{
 			var content = Obj("Content", root);
-			Obj("ScrollPane", content, 0, 300).Tagged("ScrollPane").Add<ScrollPaneSmoothVertical>();
+			var pane = Obj("ScrollPane", content, 0, 300).Tagged("ScrollPane").Add<ScrollPaneSmoothVertical>();
 			var drag = Tappable("ScrollArea", content, 0, 25, 768, 661);
 			drag.transform.localPosition = new Vector3(0, 25, 20);
 			var scroll = drag.Add<TouchButtonSpriteSheet>();
@@ -116,7 +116,8 @@ namespace Runner
 			Quad("MaskBottom", content, 0, -462, 768, 100);
 			var accessories = Obj("ScrollPaneAccessories", content);
 			Quad("MaskBottom", accessories, 0, -462, 768, 100);
-			Quad("ArrowDown", accessories, 0, -440, 60, 30);
+			pane.arrowUp = Quad("ArrowUp", accessories, 0, 330, 60, 30);
+			pane.arrowDown = Quad("ArrowDown", accessories, 0, -440, 60, 30);
 			Button("BtnHome", Obj("TopLayer", content), -250, -540);
 			return content;
 		}

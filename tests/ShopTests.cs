@@ -107,8 +107,8 @@ public class ShopTests
 		Assert.Equal(0f, Row("First").Find("Icon").renderer.material.mainTextureOffset.x);
 	}
 
-	/// <summary>Starts on the third launch two days after the last prompt, answers the rating prompt if it opens,
-	/// and keeps the prefs for the next start; true when it opened.</summary>
+	/// <summary>Starts on the third launch two days after the last prompt, answers the rating prompt if it opens, leaves
+	/// the app and comes back (as after the store that Rate opens), sees Title and keeps the prefs for the next start; true when it opened.</summary>
 	private static bool Prompted(ref string[] prefs, string answer)
 	{
 		var due = prefs.Where(l => !l.Contains("RatingPrompt =")).Append("int LaunchesSinceRatingPrompt = 2")
@@ -117,17 +117,22 @@ public class ShopTests
 		play.Wait(3);
 		bool opened = play.Log.Contains("popup opened: PopupRateThisGame");
 		if (opened) play.Tap(answer);
+		play.Device.Run("away");
 		play.Wait(1);
+		Assert.Equal("Title", play.Scene);
 		prefs = File.ReadAllLines(play.PrefsFile);
 		return opened;
 	}
 
 	[Fact]
-	public void RatingPromptOpensWhenDueLaterAsksAgainAndNeverStopsIt()
+	public void RatingPromptOpensWhenDueLaterAsksAgainAndNeverOrRateStopsIt()
 	{
-		string[] prefs = { "int Initialized = 1" };
-		Assert.True(Prompted(ref prefs, "BtnRemindMe"));
-		Assert.True(Prompted(ref prefs, "BtnNever"));
-		Assert.False(Prompted(ref prefs, null));
+		foreach (var stop in new[] { "BtnNever", "BtnRateGame" })
+		{
+			string[] prefs = { "int Initialized = 1" };
+			Assert.True(Prompted(ref prefs, "BtnRemindMe"));
+			Assert.True(Prompted(ref prefs, stop));
+			Assert.False(Prompted(ref prefs, null));
+		}
 	}
 }

@@ -80,10 +80,15 @@ namespace UnityEngine
 		public static void Frame() => World.Frame();
 
 		/// <summary>The program ends: OnApplicationQuit goes to every behaviour, as Unity's player sends it.</summary>
-		public static void Quit()
+		public static void Quit() => SendAll("OnApplicationQuit");
+
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause goes to every behaviour.</summary>
+		public static void Pause(bool paused) => SendAll("OnApplicationPause", paused, true);
+
+		private static void SendAll(string message, object arg = null, bool hasArg = false)
 		{
 			foreach (var mb in World.behaviours.ToArray())
-				if (!mb.destroyed && mb.gameObject.active) World.Send(mb, "OnApplicationQuit");
+				if (!mb.destroyed && mb.gameObject.active) World.Send(mb, message, arg, hasArg);
 		}
 
 		public static void Touches(params Touch[] touches) => Input.current = touches;

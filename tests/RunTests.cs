@@ -87,6 +87,26 @@ public class RunTests
 	}
 
 	[Fact]
+	public void AJumpTakenJustBeforeAHoleClearsItAndCountsIt()
+	{
+		using var play = new Play("int Initialized = 1", "string ControlScheme = tap", "int Instructions = 1");
+		play.Go("BtnPlay", "Field");	// this run's first hole lies in the runner's lane at about 108 yards
+		Hole hole = null;
+		for (int i = 0; i < 60 * 40 && hole == null; i++)
+		{
+			play.Device.Step();
+			hole = ObjectPools.Instance().GetHoles().FirstOrDefault(h => h.enabled && Mathf.Abs(h.transform.position.x - Runner.transform.position.x) < 0.5f
+				&& h.GetBoxCollider().bounds.min.z - Runner.transform.position.z is > 0 and < 2);
+		}
+		Assert.NotNull(hole);
+		play.Tap("320 800");	// the upper half jumps
+		play.Wait(1);
+		Assert.False(Runner.GetDead());
+		Assert.True(Runner.transform.position.z > hole.GetBoxCollider().bounds.max.z + 1);
+		Assert.Equal(1, Runner.GetHolesJumped());
+	}
+
+	[Fact]
 	public void ATackleWithARecoveryInASlotOffersItAndUsingItRunsOn()
 	{
 		using var play = Start("Field", "int Slots = 1", "string Slot_1 = Recovery");

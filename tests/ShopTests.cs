@@ -67,7 +67,7 @@ public class ShopTests
 	public void AShortDescriptionKeepsItsTitle()
 	{
 		using var play = Shop();
-		Assert.Equal("<b>Boost</b>\n\nSprint ahead for a few seconds.", Row("Boost").Find("Description").GetComponent<TextMesh>().text);
+		Assert.Equal("<b>Boost</b>\n\nSprint ahead for 50 yards.", Row("Boost").Find("Description").GetComponent<TextMesh>().text);
 	}
 
 	private static void Redeem(Play play, string code)

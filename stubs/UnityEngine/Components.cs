@@ -169,7 +169,7 @@ namespace UnityEngine
 		// the next in one frame, then SingleTouch keeps one camera per depth, first listed first; on Unity's player the new
 		// popup's camera gets the touches, here the old one would take its place for good.
 		public static Camera[] allCameras =>
-			World.objects.Where(o => o.active && !o.destroyed && !Dying(o.transform)).SelectMany(o => o.GetComponents().OfType<Camera>()).Where(c => c.enabled && !c.destroyed).ToArray();
+			World.objects.Where(o => o.active && !o.destroyed).SelectMany(o => o.GetComponents().OfType<Camera>()).Where(c => c.enabled && !c.destroyed && !Dying(c.transform)).ToArray();
 
 		private static bool Dying(Transform t) => t != null && (World.pendingDestroy.Contains(t.gameObject) || Dying(t.parent));
 

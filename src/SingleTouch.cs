@@ -119,9 +119,8 @@ public class SingleTouch : MonoBehaviour
 			size = (float)Screen.height * percent / 2f;
 			for(i = 0; i < cameras.Length; i++){
 				camera = cameras[i] as Camera;
-				// Any camera without a parent throws here; cameras under "Loading" keep their own
-				// size.
-				if(camera.gameObject.transform.parent.gameObject.name!="Loading"){
+				// Cameras under "Loading" keep their own size.
+				if(!camera.gameObject.transform.parent || camera.gameObject.transform.parent.gameObject.name!="Loading"){
 					if(camera.orthographic)
 						camera.orthographicSize = size;
 					Rect rect = camera.rect;
@@ -133,17 +132,17 @@ public class SingleTouch : MonoBehaviour
 		if(cameras.Length<=1)
 			return;
 		List<Camera> add = new List<Camera>();
-		float moz = -1;
-		// Each pass takes the shallowest camera deeper than the last one picked, giving ascending
-		// depth; equal depths after the first are skipped and the slot holds null.
+		float moz = float.NegativeInfinity;
+		// Each pass takes the shallowest camera not yet picked and no shallower than the last one
+		// picked, giving ascending depth; cameras of equal depth are each picked in turn.
 		while(add.Count<cameras.Length){
 			// grab the next depth and put it on the list
 			//
 			Camera big = null;
 			for(i = 0; i<cameras.Length; i++){
 				camera = cameras[i];
-				if(camera)
-					if(camera.depth>moz)
+				if(camera && !add.Contains(camera))
+					if(camera.depth>=moz)
 						if(big){
 							if(camera.depth<big.depth)
 								big = camera;

@@ -165,13 +165,8 @@ namespace UnityEngine
 
 		public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera");
 
-		// A camera whose object (or a parent) awaits this frame's Destroy is left out: the game closes one popup and opens
-		// the next in one frame, then SingleTouch keeps one camera per depth, first listed first; on Unity's player the new
-		// popup's camera gets the touches, here the old one would take its place for good.
 		public static Camera[] allCameras =>
-			World.objects.Where(o => o.active && !o.destroyed).SelectMany(o => o.GetComponents().OfType<Camera>()).Where(c => c.enabled && !c.destroyed && !Dying(c.transform)).ToArray();
-
-		private static bool Dying(Transform t) => t != null && (World.pendingDestroy.Contains(t.gameObject) || Dying(t.parent));
+			World.objects.Where(o => o.active && !o.destroyed).SelectMany(o => o.GetComponents().OfType<Camera>()).Where(c => c.enabled && !c.destroyed).ToArray();
 
 		private float PixelWidth => rect.width * Screen.width;
 		private float PixelHeight => rect.height * Screen.height;

@@ -248,7 +248,7 @@ public class Enemy : MonoBehaviour
         }
           
         var targetDistance = UnityEngine.Time.deltaTime * 5 * bulletTimeMultiplier;
-        sfxAction.pitch = bulletTimeMultiplier;
+        if(sfxAction) sfxAction.pitch = bulletTimeMultiplier;
         switch(type) {
         	case (EnemyType.stationary): {
         		// A stationary middle-lane enemy that reaches its side target turns around toward
@@ -339,7 +339,7 @@ public class Enemy : MonoBehaviour
         var flightDirection = (int) (gameplay.GetPlayer().transform.position.x - transform.position.x);
         if(flightDirection == 0) {
         	flightDirection = 1;
-        	if(!(transform.position.x >= 0)) flightDirection *= -1;
+        	if(transform.position.x > 0) flightDirection *= -1;
         }
         // The direction is normalized to -1 or 1. Because of the zero check above, the division
         // never divides by 0.
@@ -448,8 +448,8 @@ public class Enemy : MonoBehaviour
         }
         // The Play call is skipped if the sound is already playing, so the action sound is not
         // restarted.
-        if(!(sfxAction.isPlaying)) sfxAction.Play();
-        sfxAction.pitch = bulletTimeMultiplier;
+        if(sfxAction && !(sfxAction.isPlaying)) sfxAction.Play();
+        if(sfxAction) sfxAction.pitch = bulletTimeMultiplier;
     }
 
     public virtual void OnPlayerDamage()

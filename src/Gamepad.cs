@@ -788,14 +788,15 @@ public class Gamepad : MonoBehaviour
 		}
 		tiltPointed = true;
 		tiltDevice = "pointer";
+		Vector2 position = data.position;
 		if (controls == 3)
 		{
 			// In player-relative drag, the touch point is raised by 7.5% of the screen height, so
 			// the input reads as if above the finger. For example, on a 1000 px screen that is 75
-			// px.
-			data.position.y += UnityBuiltins.parseFloat(Screen.height) * 0.075F;
+			// px. The pointer keeps its own position, so the swipe baseline is not raised.
+			position.y += UnityBuiltins.parseFloat(Screen.height) * 0.075F;
 		}
-		Vector3 vector = cam.ScreenToWorldPoint(data.position);
+		Vector3 vector = cam.ScreenToWorldPoint(position);
 		Vector2 vector2 = new Vector2(0, 0);
 		Vector2 vector3 = new Vector2(0, 0);
 		const float num = 96F;

@@ -37,6 +37,7 @@ public class LoadingWebAdvertisement : MonoBehaviour {
     //-----------------------------------------------------------------------------------------------
     public void Update() {
         AnimateEnter();
+        AnimateExit();
         if(!this.entered)
             return;
         if(this.selected.Length > 0)
@@ -130,11 +131,14 @@ public class LoadingWebAdvertisement : MonoBehaviour {
         WWW www = new WWW(url);
         yield return www;
         // The image is used only with no error and a valid texture; otherwise the texture stays
-        // null and no ad is shown.
-        if(www != null && string.IsNullOrEmpty(www.error) && www.texture != null && Textures.IsTextureValid(www.texture)) {
-            texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
+        // null and no ad is shown. Each read of www.texture makes a new texture, so it is read once.
+        Texture2D downloaded = (www != null && string.IsNullOrEmpty(www.error)) ? www.texture : null;
+        if(downloaded != null && Textures.IsTextureValid(downloaded)) {
+            texture = new Texture2D(downloaded.width, downloaded.height, TextureFormat.RGB24, false);
             texture.LoadImage(www.bytes);
         }
+        if(downloaded != null)
+            Destroy(downloaded);
         if(www != null) {
             // Disposed on every path that reaches here, success or not.
             www.Dispose();

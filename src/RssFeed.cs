@@ -167,9 +167,8 @@ public class RssFeed : MonoBehaviour
 					_currentString = _tags[2];
 				else
 					_currentString = _string;
-				// Leading tabs are stripped before display; a string made only of tabs runs out of
-				// characters and throws.
-				for(; _currentString.Substring(0, 1)==string.Empty || _currentString.Substring(0, 1)=="\t"; _currentString = _currentString.Substring(1, _currentString.Length-1)){
+				// Leading tabs are stripped before display; a string made only of tabs ends empty.
+				for(; _currentString.Length>0 && (_currentString.Substring(0, 1)==string.Empty || _currentString.Substring(0, 1)=="\t"); _currentString = _currentString.Substring(1, _currentString.Length-1)){
 				}
 				textMesh.text = _currentString;
 				textMeshes.Add(textMesh);
@@ -202,7 +201,9 @@ public class RssFeed : MonoBehaviour
 				_i--;
 			}
 		}
-		// The text must yield at least one word, or indexing the first mesh throws.
+		// Text that yields no word leaves the ticker empty.
+		if(textMeshes.Count==0)
+			return;
 		TextMesh _jack = textMeshes[0] as TextMesh;
 		TextMesh _jill = textMeshes[_i-1] as TextMesh;
 		width = _jack.transform.localPosition.x + _jill.transform.localPosition.x + _jill.renderer.bounds.size.x;

@@ -40,8 +40,9 @@ public class Scenes : MonoBehaviour
 	
 	public virtual void OnLevelWasLoaded(int level) 
 	{
-		// Only loads started here resume time, so other scene loads leave timeScale alone.
-		if (!loading)
+		// Only loads started here resume time, so other scene loads leave timeScale alone; the
+		// intermediate "Loading" scene waits for the target.
+		if (!loading || Application.loadedLevelName == "Loading")
 			return;
 		
 		loading = false;

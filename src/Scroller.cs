@@ -222,18 +222,18 @@ public class Scroller : MonoBehaviour
 				
 				var layoutBounds = GetLayoutIndexBounds(tile);
 				
-				var layoutIndex = previousLayoutIndex;
-				// Avoids using the same layout index twice in a row; this loops forever if the
-				// range holds just that one index.
-				while(layoutIndex == previousLayoutIndex)
+				var layoutIndex = UnityEngine.Random.Range(layoutBounds[0], layoutBounds[1]);
+				// Avoids using the same layout index twice in a row when the range holds another.
+				while(layoutIndex == previousLayoutIndex && layoutBounds[1] - layoutBounds[0] > 1)
 					layoutIndex = UnityEngine.Random.Range(layoutBounds[0], layoutBounds[1]);
 				
 				previousLayoutIndex = layoutIndex;
 				
 				var layout = tile.layouts[layoutIndex];
 				// After a hole tile the next tile must not have holes: it walks down to a layout
-				// without holes, then picks again at random among indices up to it.
-				while(holeTilesInSuccession >= 1 && layout.holes.Length != 0)
+				// without holes, then picks again at random among indices up to it. With none
+				// below, the first layout is kept.
+				while(holeTilesInSuccession >= 1 && layout.holes.Length != 0 && layoutIndex > 0)
 				{
 					layoutIndex--;
 					layout = tile.layouts[layoutIndex];

@@ -76,8 +76,7 @@ public class Sharpnado : MonoBehaviour {
             GetComponent<Rigidbody>().WakeUp();
     }
     /// <summary>
-    /// Walks up the hierarchy to the first Enemy; a collider with no Enemy above it ends in a null
-    /// parent and throws.
+    /// Walks up the hierarchy to the first Enemy; a collider with no Enemy above it is ignored.
     /// </summary>
     public void OnTriggerStay(Collider c) {
         var _c = c.gameObject.transform;
@@ -86,6 +85,8 @@ public class Sharpnado : MonoBehaviour {
             enemy = (Enemy)_c.gameObject.GetComponent(typeof(Enemy));
             if(!enemy)
                 _c = _c.parent;
+            if(!_c)
+                return;
         }
         enemy.Damage();
         // Called every physics step the contact lasts, so Damage and OnEnemyKilled may repeat for

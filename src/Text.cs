@@ -22,8 +22,9 @@ public static class Text
 		{
 			title = parts[0];
 		}
-		// Removes the title and its marker from the body before wrapping.
-		value = value.Replace(title + "�", string.Empty);
+		// Removes the title and its marker from the body before wrapping; the other markers become
+		// line breaks again.
+		value = value.Replace(title + "�", string.Empty).Replace("�", "\n");
 		if (Extensions.get_length(value) <= limit && title.Length == 0)
 		{
 			return value;

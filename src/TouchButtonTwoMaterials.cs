@@ -124,7 +124,17 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void OnTouchOut()
 	{
-		// This variant sends no drag-out message. It only clears the press and the visual state.
+		if (pressing && (bool)outTarget && Extensions.get_length(outFunction) != 0)
+		{
+			if (Extensions.get_length(outArgument) != 0)
+			{
+				outTarget.SendMessage(outFunction, outArgument, SendMessageOptions.DontRequireReceiver);
+			}
+			else
+			{
+				outTarget.SendMessage(outFunction, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 		pressing = false;
 		if (!selected && animateOnInput)
 		{

@@ -110,5 +110,6 @@ public class DataTests
 		Assert.All(lines, l => Assert.InRange(l.Length, 1, 20));
 		Assert.True(lines.Length > 2);
 		Assert.Equal("Run a thousand yards in one single run without stopping once.", string.Join(" ", lines));
+		Assert.Equal("<b>Team Player</b>\n\nShare a run.\nEarn 50 coins.", Text.AddLineBreaks("Team Player<br>Share a run.<br>Earn 50 coins.", 42));
 	}
 }

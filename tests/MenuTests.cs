@@ -81,6 +81,17 @@ public class MenuTests
 		Assert.Equal("PopupSelectLevel", OpenPopup);
 	}
 
+	[Fact]
+	public void AButtonOnTheLoadingScreenLoadsItsSceneAfterTheSlideOut()
+	{
+		using var play = new Play("int Initialized = 1", "string ControlScheme = tap");
+		play.Go("BtnPlay", "Field");
+		Assert.Equal("LoadingWebAdvertisement", play.Scene);
+		play.Find<LoadingWebAdvertisement>("LoadingWebAdvertisement").OnClick("Title");	// as a button on the screen sends it
+		play.Wait(5);	// the slide-out
+		Assert.Equal("Title", play.Scene);
+	}
+
 	/// <summary>Popups.Open stops time and Close restarts it; an open popup takes the taps and the back key from the scene under it.</summary>
 	[Fact]
 	public void APopupStopsTimeAndHoldsInputUntilItCloses()

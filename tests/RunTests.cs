@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -104,6 +106,32 @@ public class RunTests
 		Assert.False(Runner.GetDead());
 		Assert.True(Runner.transform.position.z > hole.GetBoxCollider().bounds.max.z + 1);
 		Assert.Equal(1, Runner.GetHolesJumped());
+	}
+
+	/// <summary>Every tile has one layout, with a hole in the left lane: the next tile takes that layout again.</summary>
+	[Fact]
+	public void ATileWithOneLayoutHavingHolesFollowsItselfWithoutFreezing()
+	{
+		using var play = new Play("int Initialized = 1", "string ControlScheme = tap", "int Instructions = 1");
+		var folder = Path.Combine(Path.GetTempPath(), "data-" + Guid.NewGuid());
+		foreach (var file in Directory.GetFiles(Host.ResourcesFolder, "*", SearchOption.AllDirectories))
+		{
+			var copy = Path.Combine(folder, Path.GetRelativePath(Host.ResourcesFolder, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		File.WriteAllText(Path.Combine(folder, "XML", "tiles.xml"), "<doc><tiles>" + string.Concat(new[] { 1, 2, 3 }.Select(id =>
+			"<tile id=\"" + id + "\"><layouts><layout difficulty=\"easy\"><holes><row>1,0,0</row></holes></layout></layouts></tile>")) + "</tiles></doc>");
+		Host.ResourcesFolder = folder;
+		play.Wait(3);
+		Levels.Instance().Select("Field");
+		Scenes.Instance().LoadScene("Gameplay");
+		var run = new Thread(() => play.Wait(25)) { IsBackground = true };
+		run.Start();
+		Assert.True(run.Join(TimeSpan.FromSeconds(60)), "the run froze");
+		Directory.Delete(folder, true);
+		Assert.DoesNotContain(play.Log, l => l.StartsWith("error"));
+		Assert.Contains(ObjectPools.Instance().GetHoles(), h => h.enabled && h.transform.position.z > 300);
 	}
 
 	[Fact]

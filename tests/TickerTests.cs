@@ -25,6 +25,19 @@ public class TickerTests
 	}
 
 	[Fact]
+	public void AWordOfTabsAloneLeavesTheOtherWordsOnTheTicker()
+	{
+		Play.Server.News = "Kickoff \t at noon";
+		try
+		{
+			using var play = new Play();
+			play.Go();
+			Assert.Equal("Kickoff  at noon", Ticker(play));
+		}
+		finally { Play.Server.News = null; }
+	}
+
+	[Fact]
 	public void TickerSaysSorryForAnHtmlPageADeadServerOrNoInternet()
 	{
 		try

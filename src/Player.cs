@@ -126,7 +126,7 @@ public class Player : MonoBehaviour {
 		
 		// The sharpnado is parented to the gameplay object, not the runner. LateUpdate moves it to
 		// follow the runner in x and z, 0.25 ahead.
-		sharpnado = (Instantiate(Resources.Load("Player/Sharpnado", typeof (GameObject)) as GameObject) as GameObject).GetComponent(typeof (Sharpnado)) as Sharpnado;
+		sharpnado = (Instantiate(Resources.Load("Player/Sharpnado", typeof (GameObject))) as GameObject).GetComponent(typeof (Sharpnado)) as Sharpnado;
 		sharpnado.transform.parent = gameplay.transform;
 		sharpnado.transform.position = new Vector3(0, 0, 0);
 		sharpnado.SetPlayer(this);

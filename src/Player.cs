@@ -261,7 +261,7 @@ public class Player : MonoBehaviour {
 			// Candidates are taken once at takeoff. They are live, not dead, ahead of the runner
 			// and within 0.5 in x. They are scored on landing only if the runner has passed them,
 			// and enemies only if still alive.
-			List<Enemy> enemyCandidatesArray = new List<Enemy>();
+			List<Enemy> enemyCandidates = new List<Enemy>();
 			
 			Enemy[] enemies = ObjectPools.Instance().GetEnemies();
 			
@@ -279,12 +279,12 @@ public class Player : MonoBehaviour {
 				if(Mathf.Abs(transform.position.x - enemy.transform.position.x) > 0.5f) {
 					continue;
 				}
-				enemyCandidatesArray.Add(enemy);
+				enemyCandidates.Add(enemy);
 			}
 			
-			jumpedEnemyCandidates = enemyCandidatesArray.ToArray();
+			jumpedEnemyCandidates = enemyCandidates.ToArray();
 			
-			List<Hole> holeCandidatesArray = new List<Hole>();
+			List<Hole> holeCandidates = new List<Hole>();
 			
 			Hole[] holes = ObjectPools.Instance().GetHoles();
 			
@@ -299,10 +299,10 @@ public class Player : MonoBehaviour {
 				if(Mathf.Abs(transform.position.x - hole.transform.position.x) > 0.5f) {
 					continue;
 				}
-				holeCandidatesArray.Add(hole);
+				holeCandidates.Add(hole);
 			}
 			
-			jumpedHoleCandidates = holeCandidatesArray.ToArray();
+			jumpedHoleCandidates = holeCandidates.ToArray();
 		}
 	}
 	

@@ -705,12 +705,12 @@ public class Player : MonoBehaviour {
 		}
 	}
 	
-	public void RenderersEnabled (bool @bool) {
+	public void RenderersEnabled (bool value) {
 		for (int i = 0; i < renderers.Length; i += 1) {
 			Renderer renderer = renderers[i];
-			renderer.enabled = @bool;
+			renderer.enabled = value;
 		}
-		renderersEnabled = @bool;
+		renderersEnabled = value;
 	}
 	
 	public void SetBulletTime (float value) {

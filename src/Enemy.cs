@@ -66,7 +66,6 @@ public class Enemy : MonoBehaviour
     {
         // The first enable happens on instantiation and only marks the object as loaded. The reset
         // below runs only on later enables, when the pool reuses the instance.
-        var loaded = this.loaded;
         if(!(loaded)) {
             this.loaded = true;
         }
@@ -100,9 +99,8 @@ public class Enemy : MonoBehaviour
           	sprite.transform.localPosition = new Vector3(0, 0, 0);
           	// Rotation and collider values are reset here because Activate changes them for
           	// divers.
-          	var angleY = 0;
           	var localEulerAngles = sprite.transform.localEulerAngles;
-          	localEulerAngles.y = angleY;
+          	localEulerAngles.y = 0;
           	sprite.transform.localEulerAngles = localEulerAngles;
           	sphereCollider.transform.localPosition = new Vector3(0, 1.25f, 0);
           	sphereCollider.radius = 0.5f;
@@ -141,11 +139,9 @@ public class Enemy : MonoBehaviour
           	this.side = side;
           	// The enemy starts off-screen at two lane spacings on its side. With spacing 2 and
           	// side -1, x = -4.
-          	var positionX = side * gameplay.GetLaneSpacing() * 2;
           	var position = transform.position;
-          	position.x = positionX;
+          	position.x = side * gameplay.GetLaneSpacing() * 2;
           	transform.position = position;
-          	var type = this.type;
           	switch(type) {
           		case (EnemyType.stationary): {
           			// Stationary enemies move in only one lane spacing, to the edge lane on their
@@ -159,9 +155,8 @@ public class Enemy : MonoBehaviour
           		}
           		case (EnemyType.diving): {
           			target = lane * gameplay.GetLaneSpacing();
-          			var localY = 2;
           			var localPosition = sphereCollider.transform.localPosition;
-          			localPosition.y = localY;
+          			localPosition.y = 2;
           			sphereCollider.transform.localPosition = localPosition;
           			if(lane != 0) {
           				// Side-lane divers randomly wait for Zone1 or Zone2 before they activate.
@@ -205,9 +200,8 @@ public class Enemy : MonoBehaviour
     /// </summary>
     public virtual void LateUpdate()
     {
-        var localY = 0.01f;
     	var position = shadow.transform.position;
-    	position.y = localY;
+    	position.y = 0.01f;
     	shadow.transform.position = position;
     }
 
@@ -272,9 +266,8 @@ public class Enemy : MonoBehaviour
         		var shadowDistance = Mathf.Abs(transform.localPosition.x-target);
         		// Height tracks the remaining horizontal distance: y = -2 + distance, clamped to 0
         		// from above. At 1 unit away, y = -1, so the diver lands as it reaches the target.
-        		var divingY = -2 + (shadowDistance * bulletTimeMultiplier);
         		var divingPosition = transform.localPosition;
-        		divingPosition.y = divingY;
+        		divingPosition.y = -2 + (shadowDistance * bulletTimeMultiplier);
         		transform.localPosition = divingPosition;
         		if(transform.localPosition.y > 0) {
         		    var groundPosition = transform.localPosition;
@@ -290,9 +283,8 @@ public class Enemy : MonoBehaviour
         		break;
         	}
         }
-        var x = Mathf.MoveTowards(transform.localPosition.x, target, targetDistance);
         var localPosition = transform.localPosition;
-        localPosition.x = x;
+        localPosition.x = Mathf.MoveTowards(transform.localPosition.x, target, targetDistance);
         transform.localPosition = localPosition;
         switch(this.type) {
         	case (EnemyType.stationary): {
@@ -306,19 +298,16 @@ public class Enemy : MonoBehaviour
         		// climbs to y 1 and the collider is raised to 2.5.
         		if(!(dead) && gameObject.name == "RunningChickenSuit(Clone)") {
         			if(!(sprite.transform.localPosition.y >= 1)) {
-        				var spriteY = sprite.transform.localPosition.y + UnityEngine.Time.deltaTime * 5 * bulletTimeMultiplier;
         				var spritePosition = sprite.transform.localPosition;
-        				spritePosition.y = spriteY;
+        				spritePosition.y += UnityEngine.Time.deltaTime * 5 * bulletTimeMultiplier;
         				sprite.transform.localPosition = spritePosition;
         				if(!(sprite.transform.localPosition.y < 1)) {
-        					var topY = 1;
         					var topPosition = sprite.transform.localPosition;
-        					topPosition.y = topY;
+        					topPosition.y = 1;
         					sprite.transform.localPosition = topPosition;
         				}
-        				var colliderY = 2.5f;
         				var colliderPosition = sphereCollider.transform.localPosition;
-        				colliderPosition.y = colliderY;
+        				colliderPosition.y = 2.5f;
         				sphereCollider.transform.localPosition = colliderPosition;
         			}
         		}
@@ -394,8 +383,7 @@ public class Enemy : MonoBehaviour
         if(label == "Tackle") speed *= 0.7f;
         for(var i = 0; i < animations.Length; i++) {
         	var animation = animations[i];
-        	var speed2 = speed * bulletTimeMultiplier;
-        	animation[label].speed = speed2;
+        	animation[label].speed = speed * bulletTimeMultiplier;
         }
     }
 
@@ -421,27 +409,21 @@ public class Enemy : MonoBehaviour
         		// into. The collider radius grows 1.75 times and the shadow grows 1.5 times, kept
         		// square. OnEnable undoes all of this.
         		var multiplier = -side;
-        		var localAngleY = sprite.transform.localEulerAngles.y - 90 * multiplier;
         		var localEulerAngles = sprite.transform.localEulerAngles;
-        		localEulerAngles.y = localAngleY;
+        		localEulerAngles.y -= 90 * multiplier;
         		sprite.transform.localEulerAngles = localEulerAngles;
-        		var localPositionX = sprite.transform.localPosition.x + multiplier * 0.5f;
         		var localPosition = sprite.transform.localPosition;
-        		localPosition.x = localPositionX;
+        		localPosition.x += multiplier * 0.5f;
         		sprite.transform.localPosition = localPosition;
-        		var localY = 1.75f;
         		var spritePosition = sprite.transform.localPosition;
-        		spritePosition.y = localY;
+        		spritePosition.y = 1.75f;
         		sprite.transform.localPosition = spritePosition;
-        		var localRadius = sphereCollider.radius * 1.75f;
-        		sphereCollider.radius = localRadius;
-        		var localScaleX = shadow.transform.localScale.x * 1.5f;
+        		sphereCollider.radius *= 1.75f;
         		var localScale = shadow.transform.localScale;
-        		localScale.x = localScaleX;
+        		localScale.x *= 1.5f;
         		shadow.transform.localScale = localScale;
-        		var localScaleZ = shadow.transform.localScale.x;
         		var shadowScale = shadow.transform.localScale;
-        		shadowScale.z = localScaleZ;
+        		shadowScale.z = shadowScale.x;
         		shadow.transform.localScale = shadowScale;
         		break;
         	}

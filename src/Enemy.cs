@@ -173,25 +173,25 @@ public class Enemy : MonoBehaviour
         SetChildrenActive(false);
     }
 
-    public virtual void SetChildrenActive(bool @bool)
+    public virtual void SetChildrenActive(bool active)
     {
         var i = default(int);
     	i = 0;
     	while(i < renderers.Length) {
     	    var renderer = renderers[i];
-    	    if(renderer) renderer.enabled = @bool;
+    	    if(renderer) renderer.enabled = active;
     	    i++;
     	}
     	i = 0;
     	while(i < animations.Length) {
     	    var animation = animations[i];
-    	    if(animation) animation.enabled = @bool;
+    	    if(animation) animation.enabled = active;
     	    i++;
     	}
-    	if(genericCollider) genericCollider.enabled = @bool;
+    	if(genericCollider) genericCollider.enabled = active;
     	// The Component.rigidbody shortcut is null when there is no Rigidbody, so collision
     	// detection is changed only when one exists.
-    	if(rigidbody) rigidbody.detectCollisions = @bool;
+    	if(rigidbody) rigidbody.detectCollisions = active;
     }
 
     /// <summary>

@@ -110,7 +110,7 @@ public class Hole : MonoBehaviour
         sfxAction.Play();
     }
 
-    public virtual void SetChildrenActive(bool @bool)
+    public virtual void SetChildrenActive(bool active)
     {
         int arrayIndex = 0;
         for (arrayIndex = 0; arrayIndex < renderers.Length; ++arrayIndex)
@@ -118,16 +118,16 @@ public class Hole : MonoBehaviour
             Renderer renderer = renderers[arrayIndex];
             // Destroyed components test false here, so they are skipped rather than throwing.
             if (((bool)renderer))
-                renderer.enabled = @bool;
+                renderer.enabled = active;
         }
         for (arrayIndex = 0; arrayIndex < animations.Length; ++arrayIndex)
         {
             Animation anim = animations[arrayIndex];
             if (((bool)anim))
-                anim.enabled = @bool;
+                anim.enabled = active;
         }
         if (((bool)rigidbody))
-            rigidbody.detectCollisions = @bool;
+            rigidbody.detectCollisions = active;
     }
 
     public virtual void SetParameters(Material material, float column, float row)

@@ -45,14 +45,14 @@ public class Prop : MonoBehaviour
 		SetChildrenActive(false);
 	}
 	
-	public virtual void SetChildrenActive (bool @bool)
+	public virtual void SetChildrenActive (bool active)
 	{
 		for(var i = 0; i < renderers.Length; i++)
 		{
 			Renderer r = renderers[i];
 			// Skips renderers that were destroyed after Awake collected them.
 			if(r)
-				r.enabled = @bool;
+				r.enabled = active;
 		}
 	}
 }

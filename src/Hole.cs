@@ -19,10 +19,10 @@ public class Hole : MonoBehaviour
     public virtual void Awake()
     {
         Array arrayComponents = new object[0];
-        arrayComponents = ((Array)gameObject.GetComponentsInChildren(typeof(Renderer)));
-        renderers = ((Renderer[])((Array)arrayComponents).ToBuiltin(typeof(Renderer)));
-        arrayComponents = ((Array)gameObject.GetComponentsInChildren(typeof(Animation)));
-        animations = ((Animation[])((Array)arrayComponents).ToBuiltin(typeof(Animation)));
+        arrayComponents = gameObject.GetComponentsInChildren(typeof(Renderer));
+        renderers = ((Renderer[])arrayComponents.ToBuiltin(typeof(Renderer)));
+        arrayComponents = gameObject.GetComponentsInChildren(typeof(Animation));
+        animations = ((Animation[])arrayComponents.ToBuiltin(typeof(Animation)));
         boxCollider = ((BoxCollider)transform.Find("Collider").gameObject.GetComponent(typeof(BoxCollider)));
         int arrayIndex = 0;
         Renderer r = null;
@@ -32,22 +32,22 @@ public class Hole : MonoBehaviour
             r = renderers[arrayIndex];
             // The "hole" marker is deactivated and dropped from renderers, so SetChildrenActive
             // never re-enables it.
-            if (((GameObject)r.gameObject).name == "hole")
+            if (r.gameObject.name == "hole")
                 r.gameObject.active = false;
             else
                 arrayComponents.Push(r);
         }
-        renderers = ((Renderer[])((Array)arrayComponents).ToBuiltin(typeof(Renderer)));
+        renderers = ((Renderer[])arrayComponents.ToBuiltin(typeof(Renderer)));
         arrayComponents = new object[0];
         for (arrayIndex = 0; arrayIndex < renderers.Length; ++arrayIndex)
         {
             r = renderers[arrayIndex];
             // Ground is every remaining renderer named with "top" or exactly "frame";
             // SetParameters textures only these.
-            if (((GameObject)r.gameObject).name.Contains("top") || ((GameObject)r.gameObject).name == "frame")
+            if (r.gameObject.name.Contains("top") || r.gameObject.name == "frame")
                 arrayComponents.Push(r.gameObject);
         }
-        ground = ((GameObject[])((Array)arrayComponents).ToBuiltin(typeof(GameObject)));
+        ground = ((GameObject[])arrayComponents.ToBuiltin(typeof(GameObject)));
         {
             GameObject containerObject = sfxAction.transform.parent.gameObject;
             // The serialized AudioSource is only a template: a pooled instance replaces it, so
@@ -75,8 +75,8 @@ public class Hole : MonoBehaviour
                 Animation anim = animations[arrayIndex];
                 // Time 0 with speed 0 holds the clip on its first frame until Activate sets speed
                 // to 1.
-                anim["Take 001"].time = ((float)0);
-                anim["Take 001"].speed = ((float)0);
+                anim["Take 001"].time = 0;
+                anim["Take 001"].speed = 0;
                 anim.Play();
             }
         }
@@ -90,13 +90,13 @@ public class Hole : MonoBehaviour
     public virtual void OnTriggerEnter(Collider c)
     {
         // Only the collider named "Zone1" triggers the hole; other zones are ignored.
-        if (((GameObject)c.gameObject).name == ("Zone" + 1))
+        if (c.gameObject.name == ("Zone" + 1))
             Activate();
     }
 
     public virtual void OnTriggerExit(Collider c)
     {
-        if (((GameObject)c.gameObject).name == "Mask")
+        if (c.gameObject.name == "Mask")
             enabled = false;
     }
 
@@ -105,7 +105,7 @@ public class Hole : MonoBehaviour
         for (int arrayIndex = 0; arrayIndex < animations.Length; ++arrayIndex)
         {
             Animation anim = animations[arrayIndex];
-            anim["Take 001"].speed = ((float)1);
+            anim["Take 001"].speed = 1;
         }
         sfxAction.Play();
     }
@@ -117,30 +117,30 @@ public class Hole : MonoBehaviour
         {
             Renderer renderer = renderers[arrayIndex];
             // Destroyed components test false here, so they are skipped rather than throwing.
-            if (((bool)renderer))
+            if (renderer)
                 renderer.enabled = active;
         }
         for (arrayIndex = 0; arrayIndex < animations.Length; ++arrayIndex)
         {
             Animation anim = animations[arrayIndex];
-            if (((bool)anim))
+            if (anim)
                 anim.enabled = active;
         }
-        if (((bool)rigidbody))
+        if (rigidbody)
             rigidbody.detectCollisions = active;
     }
 
     public virtual void SetParameters(Material material, float column, float row)
     {
         // Mask is 1.8 by 3.75 units on a 30-unit texture span.
-        Vector3 maskSize = new Vector3(1.8f, (((float)0)), 30f / 8);
+        Vector3 maskSize = new Vector3(1.8f, 0, 30f / 8);
         Vector2 textureOffset = new Vector2(transform.localPosition.x, transform.localPosition.z);
         // Shifting by 15 moves the origin from the centre to the texture corner; e.g. local x 0
         // gives offset (15 - 0.9) / 30 = 0.47.
         textureOffset.x += 30f / 2;
         textureOffset.y += 30f / 2;
-        textureOffset.x -= ((float)0.5) * maskSize.x;
-        textureOffset.y -= ((float)0.5) * maskSize.z;
+        textureOffset.x -= 0.5f * maskSize.x;
+        textureOffset.y -= 0.5f * maskSize.z;
         Vector2 offset = (new Vector2(textureOffset.x / 30, textureOffset.y / 30));
         // Scale 1.8/30 = 0.06 by 3.75/30 = 0.125 maps just the hole's patch of the shared texture.
         Vector2 scale = (new Vector2(maskSize.x / 30, maskSize.z / 30));
@@ -149,14 +149,14 @@ public class Hole : MonoBehaviour
         for (; index < ground.Length; ++index)
         {
             go = ground[index];
-            ((Renderer)go.renderer).material.mainTexture = material.mainTexture;
-            ((Renderer)go.renderer).material.mainTextureScale = (scale);
-            ((Renderer)go.renderer).material.mainTextureOffset = (offset);
+            go.renderer.material.mainTexture = material.mainTexture;
+            go.renderer.material.mainTextureScale = scale;
+            go.renderer.material.mainTextureOffset = offset;
         }
     }
 
     public virtual BoxCollider GetBoxCollider()
     {
-        return ((BoxCollider)boxCollider);
+        return boxCollider;
     }
 }

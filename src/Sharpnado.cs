@@ -61,9 +61,8 @@ public class Sharpnado : MonoBehaviour {
             scale = 0;
         sprite.transform.localScale = new Vector3(scale, scale, scale);
         // Spins 250 degrees per second, scaled by the player's speed multiplier.
-        var y = sprite.transform.localEulerAngles.y + Time.deltaTime * 250f * player.GetSpeedMultiplier();
         Vector3 vector = sprite.transform.localEulerAngles;
-        vector.y = y;
+        vector.y += Time.deltaTime * 250f * player.GetSpeedMultiplier();
         sprite.transform.localEulerAngles = vector;
         placement.animation["Take 001"].speed = player.GetSpeedMultiplier() * 2;
         // if no time left then disable disk
@@ -114,9 +113,8 @@ public class Sharpnado : MonoBehaviour {
                 sfxLoop.Play();
             time = value;
             gameObject.SetActiveRecursively(true);
-            var y = (float)0;
             var vector = sprite.transform.localEulerAngles;
-            vector.y = y;
+            vector.y = 0;
             sprite.transform.localEulerAngles = vector;
         }
     }

@@ -15,11 +15,11 @@ public class Sharpnado : MonoBehaviour {
         sprite = transform.Find("Sharpnado").gameObject;
         sprite.transform.localScale = new Vector3(scale, scale, scale);
         placement = transform.Find("Placement").Find("float").gameObject;
-        var _parent = sfxLoop.transform.parent.gameObject;
+        var sfxLoopParent = sfxLoop.transform.parent.gameObject;
         // The loop is swapped for a pooled copy, then the object that held the original is
         // destroyed, so sfxLoop must sit under its own parent object.
         sfxLoop = (AudioSource)ObjectPools.Instance().GetSingleObject(sfxLoop.gameObject).GetComponent(typeof(AudioSource));
-        UnityEngine.Object.Destroy(_parent);
+        UnityEngine.Object.Destroy(sfxLoopParent);
         // Starts hidden; SetTime turns it on.
         gameObject.SetActiveRecursively(false);
     }
@@ -78,13 +78,13 @@ public class Sharpnado : MonoBehaviour {
     /// Walks up the hierarchy to the first Enemy; a collider with no Enemy above it is ignored.
     /// </summary>
     public void OnTriggerStay(Collider c) {
-        var _c = c.gameObject.transform;
+        var targetTransform = c.gameObject.transform;
         Enemy enemy = null;
         while(!enemy) {
-            enemy = (Enemy)_c.gameObject.GetComponent(typeof(Enemy));
+            enemy = (Enemy)targetTransform.gameObject.GetComponent(typeof(Enemy));
             if(!enemy)
-                _c = _c.parent;
-            if(!_c)
+                targetTransform = targetTransform.parent;
+            if(!targetTransform)
                 return;
         }
         enemy.Damage();

@@ -18,9 +18,9 @@ public class PlayerTrigger : MonoBehaviour
         {
             return;
         }
-        string n = LayerMask.LayerToName(c.gameObject.layer);
+        string layerName = LayerMask.LayerToName(c.gameObject.layer);
         var targetTransform = c.gameObject.transform;
-        if (n == "EnemyCollider")
+        if (layerName == "EnemyCollider")
         {
             Enemy enemy = null;
             // Walks up from the hit collider to the first ancestor with an Enemy; a collider on
@@ -90,7 +90,7 @@ public class PlayerTrigger : MonoBehaviour
                 enemy.OnPlayerDamage();
             }
         }
-        if (n == "PowerupCollider")
+        if (layerName == "PowerupCollider")
         {
             if (player.GetDead())
             {

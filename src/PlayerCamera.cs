@@ -15,9 +15,9 @@ public class PlayerCamera : MonoBehaviour
         scroller = GameObject.Find("Scroller").GetComponent(typeof(Scroller)) as Scroller;
         // The vertical view is matched to a 3:2 reference, so wider screens see more sideways
         // while the height stays fixed relative to that ratio.
-        float albidoHeightRatio = 0.6666667f / ((float)Screen.width / (float)Screen.height);
+        float heightRatio = 0.6666667f / ((float)Screen.width / (float)Screen.height);
         float conversionFactor = Camera.main.fieldOfView * Mathf.Deg2Rad;
-        float heightFactor = 2f * Mathf.Atan(Mathf.Tan((conversionFactor * 0.5f)) * Camera.main.aspect * albidoHeightRatio);
+        float heightFactor = 2f * Mathf.Atan(Mathf.Tan((conversionFactor * 0.5f)) * Camera.main.aspect * heightRatio);
         float newFieldOfView = Mathf.Rad2Deg * heightFactor;
         // Converts the horizontal angle back into Unity's vertical field of view by dividing the
         // half-angle tangent by the aspect.

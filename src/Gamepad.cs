@@ -111,7 +111,6 @@ public class Gamepad : MonoBehaviour
 
 	public virtual void  Start()
 	{
-		Gamepad gu = this;
 		btnA = GameObject.Find("BtnA");
 		btnPause = GameObject.Find("BtnPause");
 		Transform transform = this.transform.Find("Slots");
@@ -147,21 +146,20 @@ public class Gamepad : MonoBehaviour
 		gameObject.SetActiveRecursively(false);
 		// Unknown or missing schemes fall back to thumbstick (1). Note that "tap" and "swipe",
 		// which GamepadExtended reads from the same key, land here as 1.
-		string a = PlayerPrefs.GetString("ControlScheme");
-		string b = a;
-		if (b == "thumbstick")
+		string scheme = PlayerPrefs.GetString("ControlScheme");
+		if (scheme == "thumbstick")
 		{
 			controls = 1;
 		}
 		else
 		{
-			if (b == "drag")
+			if (scheme == "drag")
 			{
 				controls = 3;
 			}
 			else
 			{
-				if (b == "tilt")
+				if (scheme == "tilt")
 				{
 					controls = 2;
 				}
@@ -175,7 +173,7 @@ public class Gamepad : MonoBehaviour
 		// 4, and a missing key (0) gives 1.5.
 		accelerometerSensitivity = 3 + (PlayerPrefs.GetInt("TiltSensitivity") - 3) * 0.5f;
 		accelerometerOffset.y = PlayerPrefs.GetFloat("TiltAngle");
-		gu.OnControlsChange();
+		OnControlsChange();
 		// The stick and A button are hidden after OnControlsChange, so scheme 1 also starts with
 		// the stick hidden.
 		touchStick.SetActiveRecursively(false);
@@ -184,7 +182,6 @@ public class Gamepad : MonoBehaviour
 
 	public virtual void  Update()
 	{
-		Gamepad gu = this;
 		// A frame with no touch and no mouse button keeps the previous pointer type, so the
 		// pointer that was just released still runs its release pass.
 		if (Input.touchCount != 0)
@@ -198,8 +195,8 @@ public class Gamepad : MonoBehaviour
 				pointerType = "mouse";
 			}
 		}
-		gu.Touch();
-		gu.Mouse();
+		Touch();
+		Mouse();
 		// The flags are cleared before OnInput so that only pointers and keys active this frame
 		// set them.
 		tiltPointed = false;
@@ -209,7 +206,7 @@ public class Gamepad : MonoBehaviour
 		s1 = false;
 		s2 = false;
 		s3 = false;
-		gu.OnInput();
+		OnInput();
 		// While paused, all input and tracked pointers are dropped, so a held finger must be
 		// lifted and pressed again after resuming.
 		if (Time.timeScale == 0)
@@ -248,7 +245,7 @@ public class Gamepad : MonoBehaviour
 				pointers = new PointerData[0];
 			}
 		}
-		gu.AnimateTouchStick();
+		AnimateTouchStick();
 		// A swipe lasts only while a pointer is dragging on the background.
 		if (!swipePointed)
 		{
@@ -363,7 +360,6 @@ public class Gamepad : MonoBehaviour
 	/// </summary>
 	private void  SetPointerDataTarget(PointerData data, GameObject target)
 	{
-		Gamepad gu = this;
 		if (target)
 		{
 			if (touchStick && target == touchStick)
@@ -434,7 +430,7 @@ public class Gamepad : MonoBehaviour
 				{
 					controls = 1;
 				}
-				gu.OnControlsChange();
+				OnControlsChange();
 			}
 		}
 		data.target = target;
@@ -442,7 +438,6 @@ public class Gamepad : MonoBehaviour
 
 	private void  OnInput()
 	{
-		Gamepad gu = this;
 		int i = 0;
 		PointerData pointerData = null;
 		for (i = 0; i < pointers.Length; i++)
@@ -456,14 +451,14 @@ public class Gamepad : MonoBehaviour
 				RaycastHit raycastHit = default(RaycastHit);
 				if (Physics.Raycast(ray, out raycastHit))
 				{
-					gu.SetPointerDataTarget(pointerData, raycastHit.collider.gameObject);
+					SetPointerDataTarget(pointerData, raycastHit.collider.gameObject);
 				}
 			}
 			// Anything the ray did not hit, or could not claim, falls back to this object, which
 			// acts as the swipe area.
 			if (!pointerData.target)
 			{
-				gu.SetPointerDataTarget(pointerData, this.gameObject);
+				SetPointerDataTarget(pointerData, this.gameObject);
 			}
 			if (pointerData.target)
 			{
@@ -476,7 +471,7 @@ public class Gamepad : MonoBehaviour
 				}
 				if (pointerData.target == this.gameObject)
 				{
-					gu.Swipe(pointerData);
+					Swipe(pointerData);
 				}
 				if (pointerData.target == btnA)
 				{
@@ -507,11 +502,11 @@ public class Gamepad : MonoBehaviour
 				}
 			}
 		}
-		gu.Keyboard();
-		gu.Joystick();
+		Keyboard();
+		Joystick();
 		if (controls == 2)
 		{
-			gu.Accelerometer();
+			Accelerometer();
 		}
 		// Clamps tilt to unit length. For example, (1, 1) becomes about (0.707, 0.707).
 		if (tilt.magnitude > 1)
@@ -679,33 +674,30 @@ public class Gamepad : MonoBehaviour
 		}
 		if (!s1)
 		{
-			Gamepad gu = this;
 			bool flag = Input.GetKey(KeyCode.Alpha1);
 			if (!flag)
 			{
 				flag = Input.GetKey(KeyCode.Keypad1);
 			}
-			gu.s1 = flag;
+			s1 = flag;
 		}
 		if (!s2)
 		{
-			Gamepad gu2 = this;
 			bool flag2 = Input.GetKey(KeyCode.Alpha2);
 			if (!flag2)
 			{
 				flag2 = Input.GetKey(KeyCode.Keypad2);
 			}
-			gu2.s2 = flag2;
+			s2 = flag2;
 		}
 		if (!s3)
 		{
-			Gamepad gu3 = this;
 			bool flag3 = Input.GetKey(KeyCode.Alpha3);
 			if (!flag3)
 			{
 				flag3 = Input.GetKey(KeyCode.Keypad3);
 			}
-			gu3.s3 = flag3;
+			s3 = flag3;
 		}
 	}
 

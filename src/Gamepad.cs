@@ -96,12 +96,12 @@ public class Gamepad : MonoBehaviour
 		touchPad = gameObject;
 		if (touchStick)
 		{
-			foreach (Transform child2 in touchStick.transform)
+			foreach (Transform child in touchStick.transform)
 			{
-				string name2 = child2.gameObject.name;
-				if (name2 == "Sprite")
+				string name = child.gameObject.name;
+				if (name == "Sprite")
 				{
-					touchStickSprite = child2.gameObject;
+					touchStickSprite = child.gameObject;
 				}
 			}
 			// Stays null if the stick's collider is not a SphereCollider.
@@ -113,37 +113,37 @@ public class Gamepad : MonoBehaviour
 	{
 		btnA = GameObject.Find("BtnA");
 		btnPause = GameObject.Find("BtnPause");
-		Transform transform = this.transform.Find("Slots");
-		slot1 = transform.Find("1").gameObject;
-		slot2 = transform.Find("2").gameObject;
-		slot3 = transform.Find("3").gameObject;
-		GameObject gameObject = GameObject.Find("BtnCycleControls");
+		Transform slots = this.transform.Find("Slots");
+		slot1 = slots.Find("1").gameObject;
+		slot2 = slots.Find("2").gameObject;
+		slot3 = slots.Find("3").gameObject;
+		GameObject btnCycleControls = GameObject.Find("BtnCycleControls");
 		// Shifts the bottom controls up and the top controls down by the same cropped pixel
 		// amount, so they stay inside the visible area.
-		float value = SingleTouch.Instance().GetCroppedPixels2();
-		float value2 = touchStick.transform.position.y + value;
+		float croppedPixels = SingleTouch.Instance().GetCroppedPixels2();
+		float value2 = touchStick.transform.position.y + croppedPixels;
 		Vector3 position = touchStick.transform.position;
 		position.y = value2;
 		touchStick.transform.position = position;
-		float value3 = btnA.transform.position.y + value;
+		float value3 = btnA.transform.position.y + croppedPixels;
 		Vector3 position2 = btnA.transform.position;
 		position2.y = value3;
 		btnA.transform.position = position2;
-		float value4 = btnPause.transform.position.y - value;
+		float value4 = btnPause.transform.position.y - croppedPixels;
 		Vector3 position3 = btnPause.transform.position;
 		position3.y = value4;
 		btnPause.transform.position = position3;
-		float value5 = gameObject.transform.position.y - value;
-		Vector3 position4 = gameObject.transform.position;
+		float value5 = btnCycleControls.transform.position.y - croppedPixels;
+		Vector3 position4 = btnCycleControls.transform.position;
 		position4.y = value5;
-		gameObject.transform.position = position4;
-		float value6 = transform.position.y + value;
-		Vector3 position5 = transform.position;
+		btnCycleControls.transform.position = position4;
+		float value6 = slots.position.y + croppedPixels;
+		Vector3 position5 = slots.position;
 		position5.y = value6;
-		transform.position = position5;
+		slots.position = position5;
 		// The cycle button is hidden here. A raycast does not hit a disabled object, so the
 		// cycling branch in SetPointerDataTarget can only fire if something re-enables the button.
-		gameObject.SetActiveRecursively(false);
+		btnCycleControls.SetActiveRecursively(false);
 		// Unknown or missing schemes fall back to thumbstick (1). Note that "tap" and "swipe",
 		// which GamepadExtended reads from the same key, land here as 1.
 		string scheme = PlayerPrefs.GetString("ControlScheme");
@@ -583,30 +583,30 @@ public class Gamepad : MonoBehaviour
 		tiltDevice = "pointer";
 		// The stick is 96 world units in radius, so an offset of 96 gives a tilt of 1 on that
 		// axis. For example, a touch 48 units right gives x = 0.5.
-		Vector3 vector = cam.ScreenToWorldPoint(data.position);
-		Vector2 vector2 = new Vector2(0, 0);
-		Vector2 vector3 = new Vector2(0, 0);
-		const float num = 96F;
-		if (vector.x > touchStick.transform.position.x)
+		Vector3 point = cam.ScreenToWorldPoint(data.position);
+		Vector2 distance = new Vector2(0, 0);
+		Vector2 sign = new Vector2(0, 0);
+		const float radius = 96F;
+		if (point.x > touchStick.transform.position.x)
 		{
-			vector3.x = 1;
+			sign.x = 1;
 		}
 		else
 		{
-			vector3.x = -1;
+			sign.x = -1;
 		}
-		if (vector.y > touchStick.transform.position.y)
+		if (point.y > touchStick.transform.position.y)
 		{
-			vector3.y = 1;
+			sign.y = 1;
 		}
 		else
 		{
-			vector3.y = -1;
+			sign.y = -1;
 		}
-		vector2.x = Vector2.Distance(new Vector2(touchStick.transform.position.x, 0), new Vector2(vector.x, 0));
-		vector2.y = Vector2.Distance(new Vector2(touchStick.transform.position.y, 0), new Vector2(vector.y, 0));
-		tilt.x = vector2.x / num * vector3.x;
-		tilt.y = vector2.y / num * vector3.y;
+		distance.x = Vector2.Distance(new Vector2(touchStick.transform.position.x, 0), new Vector2(point.x, 0));
+		distance.y = Vector2.Distance(new Vector2(touchStick.transform.position.y, 0), new Vector2(point.y, 0));
+		tilt.x = distance.x / radius * sign.x;
+		tilt.y = distance.y / radius * sign.y;
 		// On the first frame, the touch offset is recorded and subtracted. Wherever the stick is
 		// first grabbed counts as centre, so the stick does not jump.
 		if (!data.started)
@@ -788,53 +788,53 @@ public class Gamepad : MonoBehaviour
 			// px. The pointer keeps its own position, so the swipe baseline is not raised.
 			position.y += UnityBuiltins.parseFloat(Screen.height) * 0.075F;
 		}
-		Vector3 vector = cam.ScreenToWorldPoint(position);
-		Vector2 vector2 = new Vector2(0, 0);
-		Vector2 vector3 = new Vector2(0, 0);
-		const float num = 96F;
-		Vector2 vector4 = default(Vector2);
+		Vector3 point = cam.ScreenToWorldPoint(position);
+		Vector2 distance = new Vector2(0, 0);
+		Vector2 sign = new Vector2(0, 0);
+		const float radius = 96F;
+		Vector2 centre = default(Vector2);
 		if (controls == 3)
 		{
-			Vector3 vector5 = default(Vector3);
-			Vector3 vector6 = default(Vector3);
-			GameObject gameObject = player;
-			if (!gameObject)
+			Vector3 playerScreenPoint = default(Vector3);
+			Vector3 playerPoint = default(Vector3);
+			GameObject playerObject = player;
+			if (!playerObject)
 			{
-				gameObject = this.gameObject;
+				playerObject = this.gameObject;
 			}
 			// Projects the player from the main camera into this camera's space, so the finger and
 			// the player are compared in the same units.
-			vector5 = Camera.main.WorldToScreenPoint(gameObject.transform.position);
-			vector6 = cam.ScreenToWorldPoint(vector5);
-			vector4 = new Vector2(vector6.x, vector6.y);
+			playerScreenPoint = Camera.main.WorldToScreenPoint(playerObject.transform.position);
+			playerPoint = cam.ScreenToWorldPoint(playerScreenPoint);
+			centre = new Vector2(playerPoint.x, playerPoint.y);
 		}
 		else
 		{
 			if (controls == 4)
 			{
-				vector4 = new Vector2(touchPad.transform.position.x, touchPad.transform.position.y);
+				centre = new Vector2(touchPad.transform.position.x, touchPad.transform.position.y);
 			}
 		}
-		vector2.x = Vector2.Distance(new Vector2(vector4.x, 0), new Vector2(vector.x, 0));
-		vector2.y = Vector2.Distance(new Vector2(vector4.y, 0), new Vector2(vector.y, 0));
-		if (vector.x > vector4.x)
+		distance.x = Vector2.Distance(new Vector2(centre.x, 0), new Vector2(point.x, 0));
+		distance.y = Vector2.Distance(new Vector2(centre.y, 0), new Vector2(point.y, 0));
+		if (point.x > centre.x)
 		{
-			vector3.x = 1;
+			sign.x = 1;
 		}
 		else
 		{
-			vector3.x = -1;
+			sign.x = -1;
 		}
-		if (vector.y > vector4.y)
+		if (point.y > centre.y)
 		{
-			vector3.y = 1;
+			sign.y = 1;
 		}
 		else
 		{
-			vector3.y = -1;
+			sign.y = -1;
 		}
-		tilt.x = vector2.x / num * vector3.x;
-		tilt.y = vector2.y / num * vector3.y;
+		tilt.x = distance.x / radius * sign.x;
+		tilt.y = distance.y / radius * sign.y;
 		// The player-relative scheme is absolute, so there is no offset. The pad scheme recentres
 		// on the first touch, like the stick.
 		if (!data.started)
@@ -889,34 +889,34 @@ public class Gamepad : MonoBehaviour
 	private void  Swipe(PointerData data)
 	{
 		swipePointed = true;
-		Vector2 vector = new Vector2(Vector2.Distance(new Vector2(data.position.x, 0), new Vector2(data.previousPosition.x, 0)), Vector2.Distance(new Vector2(data.position.y, 0), new Vector2(data.previousPosition.y, 0)));
+		Vector2 distance = new Vector2(Vector2.Distance(new Vector2(data.position.x, 0), new Vector2(data.previousPosition.x, 0)), Vector2.Distance(new Vector2(data.position.y, 0), new Vector2(data.previousPosition.y, 0)));
 		// The drag is scaled so that crossing half the screen in one frame gives 1. For example,
 		// 108 px on a 1080 px-wide screen gives 0.2.
-		Vector2 vector2 = new Vector2(vector.x / (float)Screen.width * 2F, vector.y / (float)Screen.height * 2F);
-		Vector2 vector3 = new Vector2(0, 0);
+		Vector2 scaled = new Vector2(distance.x / (float)Screen.width * 2F, distance.y / (float)Screen.height * 2F);
+		Vector2 sign = new Vector2(0, 0);
 		if (data.position.x < data.previousPosition.x)
 		{
-			vector3.x = -1;
+			sign.x = -1;
 		}
 		else
 		{
 			if (data.position.x > data.previousPosition.x)
 			{
-				vector3.x = 1;
+				sign.x = 1;
 			}
 		}
 		if (data.position.y < data.previousPosition.y)
 		{
-			vector3.y = -1;
+			sign.y = -1;
 		}
 		else
 		{
 			if (data.position.y > data.previousPosition.y)
 			{
-				vector3.y = 1;
+				sign.y = 1;
 			}
 		}
-		swipe = new Vector2(vector2.x * vector3.x, vector2.y * vector3.y);
+		swipe = new Vector2(scaled.x * sign.x, scaled.y * sign.y);
 	}
 
 	private void  AnimateTouchStick()
@@ -925,12 +925,12 @@ public class Gamepad : MonoBehaviour
 		{
 			return;
 		}
-		const float num = 96F;
-		float num2 = touchStick.transform.position.x + num * tilt.x;
+		const float radius = 96F;
+		float num2 = touchStick.transform.position.x + radius * tilt.x;
 		Vector3 position = touchStickSprite.transform.position;
 		position.x = num2;
 		touchStickSprite.transform.position = position;
-		float num3 = touchStick.transform.position.y + num * tilt.y;
+		float num3 = touchStick.transform.position.y + radius * tilt.y;
 		Vector3 position2 = touchStickSprite.transform.position;
 		position2.y = num3;
 		touchStickSprite.transform.position = position2;

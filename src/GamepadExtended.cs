@@ -18,39 +18,38 @@ public class GamepadExtended : MonoBehaviour
 	public virtual void  Awake()
 	{
 		gamepad = ((Gamepad)gameObject.GetComponent(typeof(Gamepad)));
-		float num = Screen.dpi;
-		const float num2 = 320F;
-		float num3 = Screen.width;
+		float dpi = Screen.dpi;
+		const float referenceWidth = 320F;
+		float width = Screen.width;
 		// When dpi is known, the width is normalised to a 163 dpi reference. For example, 640 px
 		// at 326 dpi counts as 320, giving a multiplier of 1. Unknown dpi (0) uses raw pixels.
-		if (Mathf.Round(num) != 0)
+		if (Mathf.Round(dpi) != 0)
 		{
-			const float num4 = 163F;
-			float num5 = num3 / num2;
-			float num6 = num / num4;
-			num3 = num2 * num5;
-			num3 /= num6;
+			const float referenceDpi = 163F;
+			float widthScale = width / referenceWidth;
+			float dpiScale = dpi / referenceDpi;
+			width = referenceWidth * widthScale;
+			width /= dpiScale;
 		}
-		dpiMultiplier = 1f / (num3 / num2);
+		dpiMultiplier = 1f / (width / referenceWidth);
 	}
 
 	public virtual void  Start()
 	{
-		string a = PlayerPrefs.GetString("ControlScheme");
-		string b = a;
-		if (b == "tap")
+		string scheme = PlayerPrefs.GetString("ControlScheme");
+		if (scheme == "tap")
 		{
 			controls = ControlType.tap;
 		}
 		else
 		{
-			if (b == "swipe")
+			if (scheme == "swipe")
 			{
 				controls = ControlType.swipe;
 			}
 			else
 			{
-				if (b == "tilt")
+				if (scheme == "tilt")
 				{
 					controls = ControlType.accelerometer;
 				}
@@ -69,9 +68,9 @@ public class GamepadExtended : MonoBehaviour
 			return;
 		}
 		// Minimum swipe magnitude per frame, larger on physically smaller screens.
-		float num = 0.06f * dpiMultiplier;
-		int num3 = (int)direction.x;
-		float num4 = 0;
+		float minSwipe = 0.06f * dpiMultiplier;
+		int moveX = (int)direction.x;
+		float jump = 0;
 		if (controls == ControlType.swipe)
 		{
 			if (gamepad.swipePointed)
@@ -80,14 +79,14 @@ public class GamepadExtended : MonoBehaviour
 				// swipe therefore always counts as horizontal, and there is no downward command.
 				if (Mathf.Abs(gamepad.swipe.x) > gamepad.swipe.y)
 				{
-					if (Mathf.Abs(gamepad.swipe.x) >= num)
+					if (Mathf.Abs(gamepad.swipe.x) >= minSwipe)
 					{
 						direction.x = gamepad.swipe.x / Mathf.Abs(gamepad.swipe.x);
 					}
 				}
 				else
 				{
-					if (gamepad.swipe.y >= num)
+					if (gamepad.swipe.y >= minSwipe)
 					{
 						direction.y = 1;
 					}
@@ -112,53 +111,53 @@ public class GamepadExtended : MonoBehaviour
 					// This reads only the first pointer. The swipePointed check ensures there is
 					// at least one.
 					PointerData pointerData = gamepad.GetPointers()[0];
-					float num5 = Screen.width;
-					float num6 = Screen.height;
-					float num7 = num5 / 3f;
+					float width = Screen.width;
+					float height = Screen.height;
+					float third = width / 3f;
 					// The lower half splits into left, middle and right thirds for movement. Any
 					// touch in the upper half keeps the last x direction and jumps.
-					if (pointerData.position.y < num6 * 0.5f)
+					if (pointerData.position.y < height * 0.5f)
 					{
-						if (pointerData.position.x < num7)
+						if (pointerData.position.x < third)
 						{
-							num3 = -1;
+							moveX = -1;
 						}
 						else
 						{
-							if (pointerData.position.x > num5 - num7)
+							if (pointerData.position.x > width - third)
 							{
-								num3 = 1;
+								moveX = 1;
 							}
 							else
 							{
-								num3 = 0;
+								moveX = 0;
 							}
 						}
 					}
-					player.OnInput(new Vector2(num3, 0), "absolute");
-					direction.x = num3;
-					if (pointerData.position.y >= num6 * 0.5f)
+					player.OnInput(new Vector2(moveX, 0), "absolute");
+					direction.x = moveX;
+					if (pointerData.position.y >= height * 0.5f)
 					{
-						num4 = 1;
+						jump = 1;
 					}
 					// Without continuous jumping, a held touch jumps once. direction.y latches on
 					// the first frame and suppresses the jump until released.
 					if (!continuousJump)
 					{
-						if (num4 == 0)
+						if (jump == 0)
 						{
 							direction.y = 0;
 						}
 						if (direction.y != 0)
 						{
-							num4 = 0;
+							jump = 0;
 						}
-						if (num4 != 0)
+						if (jump != 0)
 						{
 							direction.y = 1;
 						}
 					}
-					player.OnInput(new Vector2(num3, num4), "absolute");
+					player.OnInput(new Vector2(moveX, jump), "absolute");
 				}
 				else
 				{
@@ -171,35 +170,35 @@ public class GamepadExtended : MonoBehaviour
 				{
 					if (gamepad.tilt.x < -0.33f)
 					{
-						num3 = -1;
+						moveX = -1;
 					}
 					else
 					{
 						if (gamepad.tilt.x > 0.33f)
 						{
-							num3 = 1;
+							moveX = 1;
 						}
 						else
 						{
-							num3 = 0;
+							moveX = 0;
 						}
 					}
-					player.OnInput(new Vector2(num3, 0), "absolute");
-					direction.x = num3;
-					// num4 is always 0 here, so only a swipe-area touch can make this scheme jump.
-					if (num4 < 0.33f)
+					player.OnInput(new Vector2(moveX, 0), "absolute");
+					direction.x = moveX;
+					// jump is always 0 here, so only a swipe-area touch can make this scheme jump.
+					if (jump < 0.33f)
 					{
-						num4 = 0;
+						jump = 0;
 					}
 					else
 					{
-						num4 = 1;
+						jump = 1;
 					}
 					if (continuousJump)
 					{
 						if (gamepad.swipePointed)
 						{
-							num4 = 1;
+							jump = 1;
 						}
 					}
 					else
@@ -208,30 +207,30 @@ public class GamepadExtended : MonoBehaviour
 						{
 							if (direction.y != 0)
 							{
-								num4 = 0;
+								jump = 0;
 							}
 							else
 							{
-								num4 = 1;
+								jump = 1;
 							}
 						}
 						else
 						{
-							if (num4 == 0)
+							if (jump == 0)
 							{
 								direction.y = 0;
 							}
 						}
 						if (direction.y != 0)
 						{
-							num4 = 0;
+							jump = 0;
 						}
-						if (num4 != 0)
+						if (jump != 0)
 						{
 							direction.y = 1;
 						}
 					}
-					player.OnInput(new Vector2(num3, num4), "absolute");
+					player.OnInput(new Vector2(moveX, jump), "absolute");
 				}
 			}
 		}

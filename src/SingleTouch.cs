@@ -73,7 +73,7 @@ public class SingleTouch : MonoBehaviour
 			// Cameras are sorted by depth, highest first, so the top camera gets the hit; a miss
 			// clears the target only after the last camera also misses.
 			for(int i=0; i<cameras.Length; i++){
-				Camera camera = cameras[i] as Camera;
+				Camera camera = cameras[i];
 				if(camera){
 					Ray ray = camera.ScreenPointToRay(position);
 					RaycastHit hit;
@@ -118,7 +118,7 @@ public class SingleTouch : MonoBehaviour
 			percent = 768 / (float)Screen.width;
 			size = (float)Screen.height * percent / 2f;
 			for(i = 0; i < cameras.Length; i++){
-				camera = cameras[i] as Camera;
+				camera = cameras[i];
 				// Cameras under "Loading" keep their own size.
 				if(!camera.gameObject.transform.parent || camera.gameObject.transform.parent.gameObject.name!="Loading"){
 					if(camera.orthographic)

@@ -131,31 +131,31 @@ public class SingleTouch : MonoBehaviour
 		}
 		if(cameras.Length<=1)
 			return;
-		List<Camera> add = new List<Camera>();
-		float moz = float.NegativeInfinity;
+		List<Camera> sorted = new List<Camera>();
+		float lastDepth = float.NegativeInfinity;
 		// Each pass takes the shallowest camera not yet picked and no shallower than the last one
 		// picked, giving ascending depth; cameras of equal depth are each picked in turn.
-		while(add.Count<cameras.Length){
+		while(sorted.Count<cameras.Length){
 			// grab the next depth and put it on the list
 			//
-			Camera big = null;
+			Camera next = null;
 			for(i = 0; i<cameras.Length; i++){
 				camera = cameras[i];
-				if(camera && !add.Contains(camera))
-					if(camera.depth>=moz)
-						if(big){
-							if(camera.depth<big.depth)
-								big = camera;
+				if(camera && !sorted.Contains(camera))
+					if(camera.depth>=lastDepth)
+						if(next){
+							if(camera.depth<next.depth)
+								next = camera;
 						}else{
-							big = camera;
+							next = camera;
 						}
 			}
-			if(big)
-				moz = big.depth;
-			add.Add(big);
+			if(next)
+				lastDepth = next.depth;
+			sorted.Add(next);
 		}
-		add.Reverse();
-		cameras = add.ToArray();
+		sorted.Reverse();
+		cameras = sorted.ToArray();
 	}
 	
 	public bool GetTouching(){
@@ -197,8 +197,8 @@ public class SingleTouch : MonoBehaviour
 		return crop;
 	}
 	
-	public void EnableInput(bool @bool){
-		inputEnabled = @bool;
+	public void EnableInput(bool value){
+		inputEnabled = value;
 	}
 	
 	public static SingleTouch Instance(){

@@ -145,17 +145,16 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
         }
         // Each cell is 1/columns by 1/rows of the sheet. The "on" state moves one column right,
         // and the top row is used. With 2 columns, "on" uses offset x 0.5.
-        UnityEngine.Vector2 xy = new UnityEngine.Vector2(1.0f / ((float)(UnityScript.Lang.UnityBuiltins.parseFloat(this.columns))), 1.0f / ((float)(UnityScript.Lang.UnityBuiltins.parseFloat(this.rows))));
+        UnityEngine.Vector2 xy = new UnityEngine.Vector2(1.0f / UnityScript.Lang.UnityBuiltins.parseFloat(this.columns), 1.0f / UnityScript.Lang.UnityBuiltins.parseFloat(this.rows));
         float id = 0;
         float c = 0;
-        string stateValue = state;
-        if (stateValue == "on")
+        if (state == "on")
         {
             c = 1;
         }
         else
         {
-            if (stateValue == "off")
+            if (state == "off")
             {
                 c = 0;
             }
@@ -166,7 +165,7 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
         }
         if (((bool)this.renderer))
         {
-            UnityEngine.Vector2 offset = new UnityEngine.Vector2(((float)(c * xy.x)), 1.0f - xy.y - id * xy.y);
+            UnityEngine.Vector2 offset = new UnityEngine.Vector2(c * xy.x, 1.0f - xy.y - id * xy.y);
             this.renderer.material.SetTextureOffset("_MainTex", offset);
             this.renderer.material.SetTextureScale("_MainTex", xy);
         }
@@ -177,15 +176,14 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetRadio(string state)
     {
-        string stateValue = state;
-        if (stateValue == "on")
+        if (state == "on")
         {
             this.radioOn.SetActiveRecursively(true);
             this.radioOff.SetActiveRecursively(false);
         }
         else
         {
-            if (stateValue == "off")
+            if (state == "off")
             {
                 this.radioOn.SetActiveRecursively(false);
                 this.radioOff.SetActiveRecursively(true);

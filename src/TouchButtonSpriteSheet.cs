@@ -145,29 +145,29 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
         }
         // Each cell is 1/columns by 1/rows of the sheet. The "on" state moves one column right,
         // and the top row is used. With 2 columns, "on" uses offset x 0.5.
-        UnityEngine.Vector2 xy = new UnityEngine.Vector2(1.0f / UnityScript.Lang.UnityBuiltins.parseFloat(this.columns), 1.0f / UnityScript.Lang.UnityBuiltins.parseFloat(this.rows));
-        float id = 0;
-        float c = 0;
+        UnityEngine.Vector2 scale = new UnityEngine.Vector2(1.0f / UnityScript.Lang.UnityBuiltins.parseFloat(this.columns), 1.0f / UnityScript.Lang.UnityBuiltins.parseFloat(this.rows));
+        float row = 0;
+        float column = 0;
         if (state == "on")
         {
-            c = 1;
+            column = 1;
         }
         else
         {
             if (state == "off")
             {
-                c = 0;
+                column = 0;
             }
             else
             {
-                c = 0;
+                column = 0;
             }
         }
         if (((bool)this.renderer))
         {
-            UnityEngine.Vector2 offset = new UnityEngine.Vector2(c * xy.x, 1.0f - xy.y - id * xy.y);
+            UnityEngine.Vector2 offset = new UnityEngine.Vector2(column * scale.x, 1.0f - scale.y - row * scale.y);
             this.renderer.material.SetTextureOffset("_MainTex", offset);
-            this.renderer.material.SetTextureScale("_MainTex", xy);
+            this.renderer.material.SetTextureScale("_MainTex", scale);
         }
         this.currentState = state;
     }

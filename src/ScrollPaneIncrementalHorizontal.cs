@@ -15,7 +15,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
     /// </summary>
     private float spacing = 768;
     private int spacesInView = 1;
-    private UnityScript.Lang.Array btns = ((UnityScript.Lang.Array)(new UnityScript.Lang.Array()));
+    private UnityScript.Lang.Array btns = new UnityScript.Lang.Array();
     private float speed;
     private float touchOffset;
     private bool scroll;
@@ -37,11 +37,11 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         // screen touchOffset is 2, so a 10 px move counts as 5.
         if (UnityEngine.Screen.width > UnityEngine.Screen.height)
         {
-            this.touchOffset = ((float)(UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / 768));
+            this.touchOffset = UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / 768;
         }
         else
         {
-            this.touchOffset = ((float)(UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / 768));
+            this.touchOffset = UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / 768;
         }
         // Needs at least one item. The first item's x becomes the rest position that every page is
         // measured against.
@@ -51,7 +51,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         this.next = btn1;
         // Pages are reordered during looping, so they are kept in a resizable copy and items keeps
         // its inspector order.
-        this.btns = ((UnityScript.Lang.Array)(new UnityScript.Lang.Array(this.items)));
+        this.btns = new UnityScript.Lang.Array(this.items);
     }
     public new virtual void Update()
     {
@@ -96,7 +96,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
             for (int i = 0; i < this.btns.length; i++)
             {
                 btn = ((UnityEngine.GameObject)(this.btns[i]));
-                float distT = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(btn.transform.localPosition.x, (float)0), new UnityEngine.Vector2(this.startX, (float)0));
+                float distT = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(btn.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
                 if (i == 0 || dist > distT)
                 {
                     dist = distT;
@@ -161,7 +161,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         }
         // A lerp factor of 1 returns the target outright, so changeX is just this frame's scaled
         // delta.
-        this.changeX = UnityEngine.Mathf.Lerp(this.changeX, ((float)((xx - this.touchXPrevious) / this.touchOffset * 1)), ((float)1));
+        this.changeX = UnityEngine.Mathf.Lerp(this.changeX, (xx - this.touchXPrevious) / this.touchOffset * 1, 1);
         if (this.scrolled)
         {
             this.speed = this.changeX;
@@ -172,7 +172,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         }
         if (!this.scrolled)
         {
-            float dist = UnityEngine.Vector3.Distance(new UnityEngine.Vector2(this.touchXPrevious, (float)0), new UnityEngine.Vector2(this.touchXStart, (float)0));
+            float dist = UnityEngine.Vector3.Distance(new UnityEngine.Vector2(this.touchXPrevious, 0), new UnityEngine.Vector2(this.touchXStart, 0));
             // Pages follow the finger only after it has moved more than 6 px from the start.
             // OnTouchOut then cancels presses on child buttons.
             if (dist > 6)
@@ -202,13 +202,13 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
             this.current = next;
             int dir = 1;
             float c = 0;
-            c = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.current.transform.localPosition.x, (float)0), new UnityEngine.Vector2(this.startX, (float)0));
+            c = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.current.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
             if (!(this.startX >= this.current.transform.localPosition.x))
             {
                 c *= -1;
                 dir = -1;
             }
-            this.speed = ((float)((this.spacing * 4 * UnityEngine.Time.deltaTime) * dir));
+            this.speed = this.spacing * 4 * UnityEngine.Time.deltaTime * dir;
             // Inside the quarter-page zone the speed is scaled by distance. With spacing 768 and c
             // 96, m is 0.5. Under 1 unit the speed is left unscaled so the page can finish its
             // move.
@@ -293,8 +293,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
                     tempPos = btn.transform.position;
                     tempPos.x = btn.transform.position.x + this.speed;
                     btn.transform.position = tempPos;
-                    int index = (this.btns.length - 2);
-                    i = index;
+                    i = this.btns.length - 2;
                     for (; i > -1; i--)
                     {
                         nextBtn = ((UnityEngine.GameObject)(this.btns[i]));
@@ -341,7 +340,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
                         continue;
                     }
                     btn = ((UnityEngine.GameObject)(this.btns[id]));
-                    float distT = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(btn.transform.localPosition.x, (float)0), new UnityEngine.Vector2(this.startX, (float)0));
+                    float distT = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(btn.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
                     if (id == 0 || higher > distT)
                     {
                         higher = distT;
@@ -404,8 +403,8 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         }
         else
         {
-            float tempDist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.next.transform.localPosition.x, (float)0), new UnityEngine.Vector2(this.startX, (float)0));
-            this.speedMultiplier = ((float)((tempDist / (this.spacing * 0.5f)) * 0.75f));
+            float tempDist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.next.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
+            this.speedMultiplier = tempDist / (this.spacing * 0.5f) * 0.75f;
             if (!(this.speedMultiplier <= 0.75f))
             {
                 this.speedMultiplier = 0.75f;
@@ -420,7 +419,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
     {
         // Markers are found by name each frame. Under each child, "On" and "Off" renderers show
         // whether that child's name matches the current page.
-        UnityEngine.GameObject markerFolder = ((UnityEngine.GameObject)(UnityEngine.GameObject.Find("Markers")));
+        UnityEngine.GameObject markerFolder = UnityEngine.GameObject.Find("Markers");
         if (!((bool)markerFolder))
         {
             return;
@@ -459,7 +458,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
     /// </summary>
     public new virtual void ScrollBtnsInDirection(string dirStr)
     {
-        float tempDist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.current.transform.localPosition.x, (float)0), new UnityEngine.Vector2(this.startX, (float)0));
+        float tempDist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.current.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
         if (tempDist >= this.spacing)
         { 
             if (this.loop)
@@ -560,7 +559,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
             return;
         }
         this.next = ((UnityEngine.GameObject)(this.btns[id]));
-        float tempDist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.next.transform.localPosition.x, (float)0), new UnityEngine.Vector2(this.startX, (float)0));
+        float tempDist = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(this.next.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
         // Pages more than half a spacing away snap at full speed. Nearer pages snap at 0.5 to 0.75
         // of it.
         this.speedMultiplier = tempDist / (this.spacing * 0.5f);

@@ -45,10 +45,10 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         }
         // Needs at least one item. The first item's x becomes the rest position that every page is
         // measured against.
-        UnityEngine.GameObject btn1 = this.items[0];
-        this.startX = btn1.transform.localPosition.x;
-        this.current = btn1;
-        this.next = btn1;
+        UnityEngine.GameObject firstBtn = this.items[0];
+        this.startX = firstBtn.transform.localPosition.x;
+        this.current = firstBtn;
+        this.next = firstBtn;
         // Pages are reordered during looping, so they are kept in a resizable copy and items keeps
         // its inspector order.
         this.btns = new UnityScript.Lang.Array(this.items);
@@ -326,8 +326,8 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
     {
         int id = 0;
         UnityEngine.GameObject btn = null;
-        int higherId = 0;
-        float higher = 0;
+        int targetId = 0;
+        float nearestDist = 0;
         // A drag held longer than 0.25 s snaps to the nearest page. Without looping, pages past
         // length minus spacesInView are skipped.
         if (!(this.touchTime <= 0.25f))
@@ -341,14 +341,14 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
                     }
                     btn = ((UnityEngine.GameObject)(this.btns[id]));
                     float distT = UnityEngine.Vector2.Distance(new UnityEngine.Vector2(btn.transform.localPosition.x, 0), new UnityEngine.Vector2(this.startX, 0));
-                    if (id == 0 || higher > distT)
+                    if (id == 0 || nearestDist > distT)
                     {
-                        higher = distT;
-                        higherId = id;
+                        nearestDist = distT;
+                        targetId = id;
                     }
                 }
             }
-            this.next = ((UnityEngine.GameObject)(this.btns[higherId]));
+            this.next = ((UnityEngine.GameObject)(this.btns[targetId]));
         }
         else if (this.scrolled && this.touchXStart != this.touchXPrevious)
         {
@@ -363,37 +363,37 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
                     btn = ((UnityEngine.GameObject)(this.btns[id]));
                     if (btn == this.current)
                     {
-                        higherId = id + dir;
-                        if (higherId < 0)
+                        targetId = id + dir;
+                        if (targetId < 0)
                         {
                             if (this.loop)
                             {
-                                higherId = this.btns.length - 1;
+                                targetId = this.btns.length - 1;
                             }
                             else
                             {
-                                higherId = 0;
+                                targetId = 0;
                             }
                         }
                         if (this.loop)
                         {
-                            if (higherId > this.btns.length - 1)
+                            if (targetId > this.btns.length - 1)
                             {
-                                higherId = 0;
+                                targetId = 0;
                             }
                         }
                         else
                         {
-                            if (higherId > this.btns.length - this.spacesInView)
+                            if (targetId > this.btns.length - this.spacesInView)
                             {
-                                higherId = this.btns.length - this.spacesInView;
+                                targetId = this.btns.length - this.spacesInView;
                             }
                         }
                         break;
                     }
                 }
             }
-            this.next = ((UnityEngine.GameObject)(this.btns[higherId]));
+            this.next = ((UnityEngine.GameObject)(this.btns[targetId]));
         }
         // A flick that changes page snaps at full speed. Other snaps get a multiplier of 0.5 to
         // 0.75, based on distance in half pages.
@@ -427,7 +427,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         object childObj;
         UnityEngine.Transform child = null;
         object grandChildObj;
-        UnityEngine.Transform child1 = null;
+        UnityEngine.Transform grandChild = null;
         System.Collections.IEnumerator children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(markerFolder.transform);
         while (children.MoveNext())
         {
@@ -438,15 +438,15 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
             while (grandChildren.MoveNext())
             {
                 grandChildObj = grandChildren.Current;
-                child1 = ((UnityEngine.Transform)(grandChildObj));
+                grandChild = ((UnityEngine.Transform)(grandChildObj));
                 UnityScript.Lang.UnityRuntimeServices.Update(grandChildren, grandChildObj);
-                if ((child1.gameObject.name == "Off"))
+                if ((grandChild.gameObject.name == "Off"))
                 {
-                    child1.renderer.enabled = (child.gameObject.name != this.current.name);
+                    grandChild.renderer.enabled = (child.gameObject.name != this.current.name);
                 }
-                if ((child1.gameObject.name == "On"))
+                if ((grandChild.gameObject.name == "On"))
                 {
-                    child1.renderer.enabled = (child.gameObject.name == this.current.name);
+                    grandChild.renderer.enabled = (child.gameObject.name == this.current.name);
                 }
             }
         }

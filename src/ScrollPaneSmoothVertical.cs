@@ -27,11 +27,11 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
     {
         if (UnityEngine.Screen.width > UnityEngine.Screen.height)
         {
-            this.touchOffset = ((float)(UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / 768));
+            this.touchOffset = UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.height) / 768;
         }
         else
         {
-            this.touchOffset = ((float)(UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / 768));
+            this.touchOffset = UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / 768;
         }
         // Sets its own tag at start, so anything looking it up by tag finds this pane.
         this.gameObject.tag = "ScrollPane";
@@ -122,10 +122,10 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
         {
             this.touchYPrevious = yy;
         }
-        this.changeInstant = ((float)((yy - this.touchYPrevious) / this.touchOffset * 1));
+        this.changeInstant = (yy - this.touchYPrevious) / this.touchOffset * 1;
         // The smoothed delta becomes the throw speed on release, while changeInstant tracks the
         // finger during the drag.
-        this.changeLerp = UnityEngine.Mathf.Lerp(this.changeLerp, ((float)((yy - this.touchYPrevious) / this.touchOffset * 1)), 20 * UnityEngine.Time.deltaTime);
+        this.changeLerp = UnityEngine.Mathf.Lerp(this.changeLerp, (yy - this.touchYPrevious) / this.touchOffset * 1, 20 * UnityEngine.Time.deltaTime);
         if (this.scrolled)
         {
             this.speed = this.changeInstant;
@@ -245,7 +245,7 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
                     {
                         decreaserM = 1;
                     }
-                    this.speed = UnityEngine.Mathf.MoveTowards(this.speed, 0, ((float)(UnityEngine.Time.deltaTime * 8 * decreaserM)));
+                    this.speed = UnityEngine.Mathf.MoveTowards(this.speed, 0, UnityEngine.Time.deltaTime * 8 * decreaserM);
                 }
             }
         }
@@ -268,12 +268,12 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
                     }
                     else
                     {
-                        decreaserM = ((float)(dist / this.scrollWindowSize));
+                        decreaserM = dist / this.scrollWindowSize;
                         if (!(decreaserM >= 10 * UnityEngine.Time.deltaTime))
                         {
                             decreaserM = 10 * UnityEngine.Time.deltaTime;
                         }
-                        this.speed -= ((float)(this.speed * decreaserM));
+                        this.speed -= this.speed * decreaserM;
                         if (!(this.speed <= -3))
                         {
                             this.speed = 0;
@@ -296,12 +296,12 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
                     }
                     else
                     {
-                        decreaserM = ((float)(dist / this.scrollWindowSize));
+                        decreaserM = dist / this.scrollWindowSize;
                         if (!(decreaserM >= 10 * UnityEngine.Time.deltaTime))
                         {
                             decreaserM = 10 * UnityEngine.Time.deltaTime;
                         }
-                        this.speed -= ((float)(this.speed * decreaserM));
+                        this.speed -= this.speed * decreaserM;
                         if (!(this.speed >= 3))
                         {
                             this.speed = 0;

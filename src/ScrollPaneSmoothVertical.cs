@@ -149,16 +149,16 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
     {
         // Throw speed is clamped to ±120 per frame. Anything at or below 6 (5% of that) is zeroed,
         // as is a throw that would push further past an edge.
-        float mtScroller = 120;
-        if (this.changeLerp > mtScroller)
+        float maxThrowSpeed = 120;
+        if (this.changeLerp > maxThrowSpeed)
         {
-            this.changeLerp = mtScroller;
+            this.changeLerp = maxThrowSpeed;
         }
         else
         {
-            if (this.changeLerp < -mtScroller)
+            if (this.changeLerp < -maxThrowSpeed)
             {
-                this.changeLerp = -mtScroller;
+                this.changeLerp = -maxThrowSpeed;
             }
         }
         this.speed = this.changeLerp;
@@ -176,15 +176,15 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
         this.touchYStart = -1;
         this.touchYPrevious = -1;
         this.touchingOverScroller = false;
-        if (!(this.scrollPane.transform.localPosition.y >= this.startY) && !(this.speed > mtScroller * 0.05f) && !(this.speed <= 0))
+        if (!(this.scrollPane.transform.localPosition.y >= this.startY) && !(this.speed > maxThrowSpeed * 0.05f) && !(this.speed <= 0))
         {
             this.speed = 0;
         }
-        if (!(this.scrollPane.transform.localPosition.y <= this.endY) && !(this.speed < -mtScroller * 0.05f) && !(this.speed >= 0))
+        if (!(this.scrollPane.transform.localPosition.y <= this.endY) && !(this.speed < -maxThrowSpeed * 0.05f) && !(this.speed >= 0))
         {
             this.speed = 0;
         }
-        if (!(UnityEngine.Mathf.Abs(this.speed) > mtScroller * 0.05f))
+        if (!(UnityEngine.Mathf.Abs(this.speed) > maxThrowSpeed * 0.05f))
         {
             this.speed = 0;
         }

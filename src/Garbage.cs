@@ -42,16 +42,16 @@ public class Garbage : MonoBehaviour
 
 		public virtual void Empty ()
 			{
-				GameObject[] gbs;
+				GameObject[] objects;
 				
-				gbs = (GameObject[]) garbage.ToBuiltin (typeof(GameObject));
+				objects = (GameObject[]) garbage.ToBuiltin (typeof(GameObject));
 				
-				for (var i = 0; i < gbs.Length; i++)
+				for (var i = 0; i < objects.Length; i++)
 					{
 						// Entries already destroyed elsewhere are skipped.
-						if (gbs [i])
+						if (objects [i])
 							{
-								Destroy (gbs [i]);
+								Destroy (objects [i]);
 							}
 					}
 

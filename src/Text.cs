@@ -33,7 +33,7 @@ public static class Text
 		UnityScript.Lang.Array lines = new string[1] { string.Empty };
 		for (int i = 0; i < Extensions.get_length(words); i++)
 		{
-			string word = words[i].ToString();
+			string word = words[i];
 			string lastLine = lines[lines.length - 1].ToString();
 			string separator = string.Empty;
 			if (Extensions.get_length(lastLine) != 0)

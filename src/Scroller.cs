@@ -34,7 +34,7 @@ public class Scroller : MonoBehaviour
 		var spriteTransform = stadiumTransform.Find("Sprite");
 		spriteTransform.gameObject.renderer.material.mainTexture = (Texture2D)Resources.Load("Levels/" + Levels.Instance().selected.name + "/stadium_bg", typeof(Texture2D));
 		var cameraTransform = stadiumTransform.Find("Camera");
-		var colorCam = (((Camera)cameraTransform.gameObject.GetComponent(typeof(Camera))));
+		var colorCam = (Camera)cameraTransform.gameObject.GetComponent(typeof(Camera));
 		colorCam.backgroundColor = Levels.Instance().selected.color;
 
 		GameObject terrain = (GameObject)Instantiate((GameObject)Resources.Load("Levels/" + Levels.Instance().selected.name + "/Terrain", typeof(GameObject)));
@@ -86,10 +86,10 @@ public class Scroller : MonoBehaviour
 		
 		startOffset = GetYardsAsUnits(startOffset);
 				
-		var z2 = gameplay.GetPlayer().transform.position.z + startOffset;		
-		var temp2 = gameplay.GetPlayer().transform.position;
-		temp2.z = z2;		
-		gameplay.GetPlayer().transform.position = temp2;
+		var playerZ = gameplay.GetPlayer().transform.position.z + startOffset;		
+		var playerPosition = gameplay.GetPlayer().transform.position;
+		playerPosition.z = playerZ;		
+		gameplay.GetPlayer().transform.position = playerPosition;
 				
 		gameplay.GetPlayer().LateUpdate();
 		var playerCamera = (PlayerCamera)Camera.main.gameObject.GetComponent(typeof(PlayerCamera));
@@ -260,13 +260,13 @@ public class Scroller : MonoBehaviour
 					var slot = chunkIn.transform.Find("Center").Find(holeLayout.section.ToString()).Find("_"+holeLayout.column+"_"+holeLayout.row).gameObject;
 					slot.renderer.enabled = false;				
 					
-					go = ObjectPools.Instance().GetGameObjectByPath("Holes/" + "Hole_" + holeLayout.type);					
+					go = ObjectPools.Instance().GetGameObjectByPath("Holes/Hole_" + holeLayout.type);					
 					go.transform.parent = slot.transform.parent;
 					go.transform.position = slot.renderer.bounds.center;
 					go.enabled = true;
 					
 					var component = go.GetComponent(typeof(Hole));
-					((Hole)component).SetParameters(slot.renderer.material, (float)holeLayout.column, (float)holeLayout.row);
+					((Hole)component).SetParameters(slot.renderer.material, holeLayout.column, holeLayout.row);
 				}
 				
 				for(var j = 0; j < layout.enemies.Length; j++)
@@ -280,13 +280,13 @@ public class Scroller : MonoBehaviour
 						// alternates in turn, wrapping around, until one is found in the pool,
 						// then falls back to the base enemy.
 						rand = UnityEngine.Random.Range(0, 5);				
-						var rand2 = -1;
+						var firstAlternate = -1;
 						if(rand == 0)
-							rand2 = UnityEngine.Random.Range(0, enemyLayout.alternates.Length);						
-						if(rand2 >= 0)
+							firstAlternate = UnityEngine.Random.Range(0, enemyLayout.alternates.Length);						
+						if(firstAlternate >= 0)
 						{
-							rand = rand2;
-							while(!go && (alternate.Length == 0 || rand != rand2))
+							rand = firstAlternate;
+							while(!go && (alternate.Length == 0 || rand != firstAlternate))
 							{								
 								alternate = enemyLayout.alternates[rand];								
 								go = ObjectPools.Instance().GetGameObjectByPath("Enemies/" + enemyLayout.name + alternate);
@@ -314,19 +314,19 @@ public class Scroller : MonoBehaviour
 					var powerup = powerupLayout.name;
 					if(powerup != "Coin")
 					{
-						var powerups = new string[0];
-						var power = new UnityScript.Lang.Array();
-						power.Push(previousPowerup);
+						var exclusions = new string[0];
+						var exclusionList = new UnityScript.Lang.Array();
+						exclusionList.Push(previousPowerup);
 						// Sharpnado is passed together with the previous powerup, which looks like
 						// the exclusion list, while fewer than four powerups have gone by since
 						// the last one.
 						if(powerupsBetweenSharpnado < 4)
 						{
-							power.Push("Sharpnado");
+							exclusionList.Push("Sharpnado");
 							powerupsBetweenSharpnado++;
 						}
-						powerups = (string[])power.ToBuiltin(typeof(string));
-						powerup = Powerups.GetRandomPowerup(powerups);
+						exclusions = (string[])exclusionList.ToBuiltin(typeof(string));
+						powerup = Powerups.GetRandomPowerup(exclusions);
 						if(powerup == "Sharpnado")
 							powerupsBetweenSharpnado = 0;
 						previousPowerup = powerup;
@@ -366,20 +366,18 @@ public class Scroller : MonoBehaviour
 	{
 		GameObject[] children = null;
 		var list = new UnityScript.Lang.Array();		
-		object o = null;
 		Transform t = null;
 		
-		IEnumerator iterator1 = gameplay.transform.GetEnumerator();
-		while(iterator1.MoveNext())
+		IEnumerator iterator = gameplay.transform.GetEnumerator();
+		while(iterator.MoveNext())
 		{
-			o = iterator1.Current;
-			t = o as Transform;
+			t = iterator.Current as Transform;
 			// Children named "DontReset" stay where they are during the shift.
 			if(t.gameObject.name != "DontReset")
 				list.Push(t.gameObject);
 		}
 		
-		children = ((GameObject[])list.ToBuiltin(typeof(GameObject)));		
+		children = (GameObject[])list.ToBuiltin(typeof(GameObject));		
 		var subtractive = transform.localPosition.z;
 		// Weather particles switch to local space for the move, so they move with the world rather
 		// than being left behind.

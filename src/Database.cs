@@ -30,7 +30,7 @@ public class Database : MonoBehaviour
 		var j = 0;
 		var k = 0;
 		
-		UnityScript.Lang.Array enemies = null;
+		UnityScript.Lang.Array list = null;
 		DatabaseTileLayoutHole hole = null;
 		
 		var tileNodes = node.GetNodeList("doc>0>tiles>0>tile"); 
@@ -66,11 +66,11 @@ public class Database : MonoBehaviour
 								case("Diving"): enemy.alternates = Levels.Instance().selected.enemyDivingAlternates; break;
 							}
 							
-							enemies = layout.enemies;
-							enemies.Push(enemy);							
+							list = layout.enemies;
+							list.Push(enemy);							
 							// Each push copies into a new builtin array, so arrays grow by one
 							// element per item.
-							layout.enemies = (DatabaseTileLayoutEnemy[])enemies.ToBuiltin(typeof(DatabaseTileLayoutEnemy));
+							layout.enemies = (DatabaseTileLayoutEnemy[])list.ToBuiltin(typeof(DatabaseTileLayoutEnemy));
 						}
 					}
 					
@@ -84,9 +84,9 @@ public class Database : MonoBehaviour
 							powerup.name = powerupNode.GetValue("@name");
 							powerup.position = new Vector3(UnityScript.Lang.UnityBuiltins.parseFloat(powerupNode.GetValue("@x")), 0, UnityScript.Lang.UnityBuiltins.parseFloat(powerupNode.GetValue("@z")));
 							
-							enemies = layout.powerups;
-							enemies.Push(powerup);							
-							layout.powerups = (DatabaseTileLayoutPowerup[])enemies.ToBuiltin(typeof(DatabaseTileLayoutPowerup));
+							list = layout.powerups;
+							list.Push(powerup);							
+							layout.powerups = (DatabaseTileLayoutPowerup[])list.ToBuiltin(typeof(DatabaseTileLayoutPowerup));
 						}
 					}
 										
@@ -129,9 +129,9 @@ public class Database : MonoBehaviour
 								if(r == 0) if(hole.type == "standard") hole.type = "right"; else hole.type = "center";
 								if(r == row.Length - 1) if(hole.type == "standard") hole.type = "left"; else hole.type = "center";
 								
-								enemies = layout.holes;
-								enemies.Push(hole);							
-								layout.holes = (DatabaseTileLayoutHole[])enemies.ToBuiltin(typeof(DatabaseTileLayoutHole));
+								list = layout.holes;
+								list.Push(hole);							
+								layout.holes = (DatabaseTileLayoutHole[])list.ToBuiltin(typeof(DatabaseTileLayoutHole));
 								
 								hole = null;
 								// An edge hole gets an extra "left" piece at column 0 or an extra
@@ -153,9 +153,9 @@ public class Database : MonoBehaviour
 								{
 									hole.section = section;
 									hole.row = k - (rowsMax * hole.section);
-									enemies = layout.holes;
-									enemies.Push(hole);							
-									layout.holes = (DatabaseTileLayoutHole[])enemies.ToBuiltin(typeof(DatabaseTileLayoutHole));
+									list = layout.holes;
+									list.Push(hole);							
+									layout.holes = (DatabaseTileLayoutHole[])list.ToBuiltin(typeof(DatabaseTileLayoutHole));
 								}
 							}
 							
@@ -187,15 +187,15 @@ public class Database : MonoBehaviour
 						case("expert"): tile.expertLayoutCount++; break;
 					}
 					
-					enemies = tile.layouts;
-					enemies.Push(layout);
-					tile.layouts = (DatabaseTileLayout[])enemies.ToBuiltin(typeof(DatabaseTileLayout));
+					list = tile.layouts;
+					list.Push(layout);
+					tile.layouts = (DatabaseTileLayout[])list.ToBuiltin(typeof(DatabaseTileLayout));
 				}
 			}
 			
-			enemies = tiles;
-			enemies.Push(tile);
-			tiles = (DatabaseTile[])enemies.ToBuiltin(typeof(DatabaseTile));
+			list = tiles;
+			list.Push(tile);
+			tiles = (DatabaseTile[])list.ToBuiltin(typeof(DatabaseTile));
 		}
 	}
 
@@ -207,7 +207,7 @@ public class Database : MonoBehaviour
 		
 		var i = 0;
 		var j = 0;
-		UnityScript.Lang.Array tiles = null;
+		UnityScript.Lang.Array list = null;
 						
 		var levelNodes = node.GetNodeList("doc>0>levels>0>level");
 		for (i = 0; i < levelNodes.length; i++)
@@ -225,14 +225,14 @@ public class Database : MonoBehaviour
 				tile.id = UnityScript.Lang.UnityBuiltins.parseInt(tileNode.GetValue("@id"));
 				tile.boss = UnityScript.Lang.UnityBuiltins.parseInt(tileNode.GetValue("@boss"));
 				
-				tiles = level.tiles;
-				tiles.Push(tile);
-				level.tiles = (DatabaseLevelTile[])tiles.ToBuiltin(typeof(DatabaseLevelTile));
+				list = level.tiles;
+				list.Push(tile);
+				level.tiles = (DatabaseLevelTile[])list.ToBuiltin(typeof(DatabaseLevelTile));
 			}
 			
-			tiles = levels;
-			tiles.Push(level);
-			levels = (DatabaseLevel[])tiles.ToBuiltin(typeof(DatabaseLevel));
+			list = levels;
+			list.Push(level);
+			levels = (DatabaseLevel[])list.ToBuiltin(typeof(DatabaseLevel));
 		}
 	}
 }

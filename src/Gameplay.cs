@@ -55,7 +55,6 @@ public class Gameplay : MonoBehaviour {
 		for (int i = 0; i < characters.Length; i++) {
 			string character = characters[i];
 			GameObject prefab = preloader.GetPrefabByPath("Player/Characters/" + character);
-			Player temp = (Player)prefab.GetComponent(typeof(Player));
 			// Only the first character listed is spawned; with an empty list no player exists and
 			// GetPlayer returns null.
 			if (i == 0) {
@@ -146,8 +145,8 @@ public class Gameplay : MonoBehaviour {
 		// The personal best is compared against this run's distance alone, not the total just
 		// saved.
 		yards = (int)scroller.GetYards();
-		int temp = PlayerPrefs.GetInt("PersonalBest");
-		if (yards > temp) PlayerPrefs.SetInt("PersonalBest", yards);
+		int storedBest = PlayerPrefs.GetInt("PersonalBest");
+		if (yards > storedBest) PlayerPrefs.SetInt("PersonalBest", yards);
 		int enemiesJumpedTotal = PlayerPrefs.GetInt("EnemiesJumpedTotal");
 		enemiesJumpedTotal += player.GetEnemiesJumped();
 		if (enemiesJumpedTotal > 99999999) enemiesJumpedTotal = 99999999;
@@ -165,9 +164,9 @@ public class Gameplay : MonoBehaviour {
 		GoogleAnalytics.Instance().TrackEnum(GoogleAnalytics.Category.yards, (int)scroller.GetYards());
 	}
 
-	public void OnSelectRecovery(bool @bool) {
+	public void OnSelectRecovery(bool useRecovery) {
 		Popups.Instance().Close(string.Empty);
-		if (@bool) headsUpDisplay.UseRecovery();
+		if (useRecovery) headsUpDisplay.UseRecovery();
 		else OnGameOver();
 	}
 

@@ -59,23 +59,23 @@ public class Powerup : MonoBehaviour
     /// Hides the pickup and stops its hits without deactivating the object, so pooled instances
     /// stay in place.
     /// </summary>
-    public virtual void SetChildrenActive(bool @bool)
+    public virtual void SetChildrenActive(bool active)
     {
         for (int i = 0; i < renderers.Length; i++)
         {
             Renderer r = renderers[i];
             if (r)
             {
-                r.enabled = @bool;
+                r.enabled = active;
             }
         }
         if (sphereCollider)
         {
-            sphereCollider.enabled = @bool;
+            sphereCollider.enabled = active;
         }
         if (rigidbody)
         {
-            rigidbody.detectCollisions = @bool;
+            rigidbody.detectCollisions = active;
         }
     }
     public virtual void Update()
@@ -150,7 +150,7 @@ public class Powerup : MonoBehaviour
                 target.SetSharpnado(value);
                 break;
             case PowerupType.BonusGame:
-                target.ModifyBonusGames(((int)value));
+                target.ModifyBonusGames((int)value);
                 break;
             }
         }

@@ -31,12 +31,12 @@ public class Tile : MonoBehaviour {
         SetChildrenActive(false);
     }
     //-----------------------------------------------------------------------------------------------
-    public void SetChildrenActive(bool @bool) {
+    public void SetChildrenActive(bool active) {
         for(var i = 0; i < this.renderers.Length; i++){
-            var renderer = (Renderer)this.renderers[i];
+            var renderer = this.renderers[i];
             // Skips renderers destroyed since Awake.
             if(renderer)
-                renderer.enabled = @bool;
+                renderer.enabled = active;
         }
     }
 }

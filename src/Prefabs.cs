@@ -37,7 +37,7 @@ public class Assets : MonoBehaviour
         {
             asset = new Asset()
             {
-                path = ("Player/Characters/" + "" + players[i])
+                path = ("Player/Characters/" + players[i])
             };
             if (! IsAssetLoaded(asset.path))
             {
@@ -54,7 +54,7 @@ public class Assets : MonoBehaviour
         {
             asset = new Asset()
             {
-                path = ("Powerups/" + "" + powerups[i])
+                path = ("Powerups/" + powerups[i])
             };
             if (! IsAssetLoaded(asset.path))
             {
@@ -92,7 +92,7 @@ public class Assets : MonoBehaviour
             {
                 asset = new Asset()
                 {
-                    path = ("Holes/" + "" + holes[i])
+                    path = ("Holes/" + holes[i])
                 };
                 if (! IsAssetLoaded(asset.path))
                 {
@@ -155,7 +155,7 @@ public class Assets : MonoBehaviour
                             DatabaseTileLayoutEnemy enemy = layout.enemies[i2];
                             asset = new Asset()
                             {
-                                path = ("Enemies/" + "" + enemy.name)
+                                path = ("Enemies/" + enemy.name)
                             };
                             if (! IsAssetLoaded(asset.path))
                             {

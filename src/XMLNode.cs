@@ -16,20 +16,17 @@ public class XMLNode : Boo.Lang.Hash
 	/// </summary>
 	public virtual XMLNodeList GetNodeList(string path)
 	{
-		XMLNode node = this;
-		return node.GetObject(path) as XMLNodeList;
+		return GetObject(path) as XMLNodeList;
 	}
 
 	public virtual XMLNode GetNode(string path)
 	{
-		XMLNode node = this;
-		return node.GetObject(path) as XMLNode;
+		return GetObject(path) as XMLNode;
 	}
 
 	public virtual string GetValue(string path)
 	{
-		XMLNode node = this;
-		return node.GetObject(path) as string;
+		return GetObject(path) as string;
 	}
 
 	private object GetObject(string path)
@@ -39,7 +36,7 @@ public class XMLNode : Boo.Lang.Hash
 		XMLNodeList nodeList = null;
 		bool expectIndex = false;
 		object current = null;
-		for (int i = 0; i < Extensions.get_length(parts); i++)
+		for (int i = 0; i < parts.Length; i++)
 		{
 			if (expectIndex)
 			{

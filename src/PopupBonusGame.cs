@@ -20,7 +20,6 @@ public class PopupBonusGame : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		PopupBonusGame popupBonusGame = this;
 		Startup.Init();
 		Time.timeScale = 0f;
 		// Strips the "(Clone)" suffix Unity appends to instantiated objects, so the object answers
@@ -35,7 +34,7 @@ public class PopupBonusGame : MonoBehaviour
 		// here.
 		attempts = (GameObject.FindWithTag("Player").GetComponent(typeof(Player)) as Player).bonusGames;
 		// With zero attempts Reset closes the popup at once by selecting BtnClose.
-		popupBonusGame.Reset();
+		Reset();
 	}
 
 	public virtual void Start()
@@ -150,7 +149,6 @@ public class PopupBonusGame : MonoBehaviour
 
 	public virtual void OnClickHelmet(string value)
 	{
-		PopupBonusGame popupBonusGame = this;
 		int num = 0;
 		// Each prize is pushed as many times as its weight, giving a 16-entry pool: 50 has 7/16
 		// chance, 100 has 5/16, 250 has 3/16 and 500 has 1/16.
@@ -194,7 +192,7 @@ public class PopupBonusGame : MonoBehaviour
 		textMesh.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, textMesh.transform.localPosition.z);
 		textMesh.text = "+ " + num3;
 		attempts--;
-		popupBonusGame.RenderAttempts();
+		RenderAttempts();
 		// The background collider becomes the tap-to-continue target after a pick; Reset turns it
 		// off again.
 		content.transform.Find("Background").collider.enabled = true;
@@ -217,7 +215,6 @@ public class PopupBonusGame : MonoBehaviour
 
 	private void Reset()
 	{
-		PopupBonusGame popupBonusGame = this;
 		if (attempts == 0)
 		{
 			OnClick("BtnClose");
@@ -231,7 +228,7 @@ public class PopupBonusGame : MonoBehaviour
 		}
 		content.transform.Find("Background").collider.enabled = false;
 		content.transform.Find("TapToContinue").renderer.enabled = false;
-		popupBonusGame.RenderAttempts();
+		RenderAttempts();
 	}
 
 	private void RenderAttempts()

@@ -69,20 +69,20 @@ public class PopupAchievementEarned : MonoBehaviour
 			return;
 		}
 		float y = 0f;
-		float num = Mathf.Abs(content.transform.localPosition.y - y);
+		float speed = Mathf.Abs(content.transform.localPosition.y - y);
 		// Speed is 15 times the remaining distance, clamped to 100..2500: at y = 1364 that gives
 		// 20460, clamped to 2500; at y = 4 it gives 60, raised to 100 so the slide always
 		// finishes.
-		num *= 15f;
-		if (!(num <= 2500f))
+		speed *= 15f;
+		if (!(speed <= 2500f))
 		{
-			num = 2500f;
+			speed = 2500f;
 		}
-		if (!(num >= 100f))
+		if (!(speed >= 100f))
 		{
-			num = 100f;
+			speed = 100f;
 		}
-		float newY = content.transform.localPosition.y - num * deltaTime;
+		float newY = content.transform.localPosition.y - speed * deltaTime;
 		// Snapping to the target on overshoot ends the slide exactly at 0 and stops further entry
 		// steps.
 		if (!(newY > y))
@@ -108,17 +108,17 @@ public class PopupAchievementEarned : MonoBehaviour
 		float y = 1364f;
 		// This is the distance already travelled from 0, so the exit starts at the 100 floor and
 		// speeds up as it rises.
-		float num = Mathf.Abs(y) - Mathf.Abs(content.transform.localPosition.y - y);
-		num *= 15f;
-		if (!(num <= 2500f))
+		float speed = Mathf.Abs(y) - Mathf.Abs(content.transform.localPosition.y - y);
+		speed *= 15f;
+		if (!(speed <= 2500f))
 		{
-			num = 2500f;
+			speed = 2500f;
 		}
-		if (!(num >= 100f))
+		if (!(speed >= 100f))
 		{
-			num = 100f;
+			speed = 100f;
 		}
-		float newY = content.transform.localPosition.y + num * deltaTime;
+		float newY = content.transform.localPosition.y + speed * deltaTime;
 		if (!(newY < y))
 		{
 			newY = y;
@@ -143,8 +143,7 @@ public class PopupAchievementEarned : MonoBehaviour
 		while (i < componentsInChildren.Length)
 		{
 			(componentsInChildren[i] as Collider).enabled = false;
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		Sound.Instance().sfxClickButton.Play();
 	}

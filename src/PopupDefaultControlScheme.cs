@@ -59,17 +59,17 @@ public class PopupDefaultControlScheme : MonoBehaviour
 			return;
 		}
 		float y = 0f;
-		float num = Mathf.Abs(content.transform.localPosition.y - y);
-		num *= 15f;
-		if (!(num <= 2500f))
+		float speed = Mathf.Abs(content.transform.localPosition.y - y);
+		speed *= 15f;
+		if (!(speed <= 2500f))
 		{
-			num = 2500f;
+			speed = 2500f;
 		}
-		if (!(num >= 100f))
+		if (!(speed >= 100f))
 		{
-			num = 100f;
+			speed = 100f;
 		}
-		float newY = content.transform.localPosition.y - num * deltaTime;
+		float newY = content.transform.localPosition.y - speed * deltaTime;
 		if (!(newY > y))
 		{
 			newY = y;
@@ -91,17 +91,17 @@ public class PopupDefaultControlScheme : MonoBehaviour
 			return;
 		}
 		float y = 1364f;
-		float num = Mathf.Abs(y) - Mathf.Abs(content.transform.localPosition.y - y);
-		num *= 15f;
-		if (!(num <= 2500f))
+		float speed = Mathf.Abs(y) - Mathf.Abs(content.transform.localPosition.y - y);
+		speed *= 15f;
+		if (!(speed <= 2500f))
 		{
-			num = 2500f;
+			speed = 2500f;
 		}
-		if (!(num >= 100f))
+		if (!(speed >= 100f))
 		{
-			num = 100f;
+			speed = 100f;
 		}
-		float newY = content.transform.localPosition.y + num * deltaTime;
+		float newY = content.transform.localPosition.y + speed * deltaTime;
 		if (!(newY < y))
 		{
 			newY = y;
@@ -129,8 +129,7 @@ public class PopupDefaultControlScheme : MonoBehaviour
 		while (i < componentsInChildren.Length)
 		{
 			(componentsInChildren[i] as Collider).enabled = false;
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		Sound.Instance().sfxClickButton.Play();
 		// With more than one level, OnExit waits for the exit slide to finish; otherwise it runs

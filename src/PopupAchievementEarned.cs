@@ -150,15 +150,14 @@ public class PopupAchievementEarned : MonoBehaviour
 
 	public virtual void OnExit()
 	{
-		GameObject gameObject = GameObject.FindWithTag("Scene");
-		if (!gameObject)
+		GameObject scene = GameObject.FindWithTag("Scene");
+		if (!scene)
 		{
 			return;
 		}
-		string text = selected;
-		if (text == "BtnClose")
+		if (selected == "BtnClose")
 		{
-			gameObject.SendMessage("OnPopupAchievementEarnedClosed", SendMessageOptions.DontRequireReceiver);
+			scene.SendMessage("OnPopupAchievementEarnedClosed", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -168,12 +167,11 @@ public class PopupAchievementEarned : MonoBehaviour
 		{
 			return;
 		}
-		string text = target;
-		if (text == "BtnFacebook")
+		if (target == "BtnFacebook")
 		{
 			SocialMedia.FacebookShareAchievement(achievement);
 		}
-		else if (text == "BtnTwitter")
+		else if (target == "BtnTwitter")
 		{
 			SocialMedia.TwitterShareAchievement(achievement);
 		}

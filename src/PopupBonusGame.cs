@@ -131,18 +131,17 @@ public class PopupBonusGame : MonoBehaviour
 
 	public virtual void OnExit()
 	{
-		GameObject gameObject = GameObject.FindWithTag("Scene");
-		if (!gameObject)
+		GameObject scene = GameObject.FindWithTag("Scene");
+		if (!scene)
 		{
 			return;
 		}
-		string text = selected;
-		if (text == "BtnClose")
+		if (selected == "BtnClose")
 		{
 			(GameObject.FindWithTag("Player").GetComponent(typeof(Player)) as Player).bonusGames = 0;
 			// The same message as the achievement popup is sent, so the scene handles both closes
 			// the same way.
-			gameObject.SendMessage("OnPopupAchievementEarnedClosed", SendMessageOptions.DontRequireReceiver);
+			scene.SendMessage("OnPopupAchievementEarnedClosed", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -150,14 +150,14 @@ public class PopupBonusGame : MonoBehaviour
 		int num = 0;
 		// Each prize is pushed as many times as its weight, giving a 16-entry pool: 50 has 7/16
 		// chance, 100 has 5/16, 250 has 3/16 and 500 has 1/16.
-		int[] array = new int[4]
+		int[] prizes = new int[4]
 		{
 			50,
 			100,
 			250,
 			500
 		};
-		int[] array2 = new int[4]
+		int[] weights = new int[4]
 		{
 			7,
 			5,
@@ -165,49 +165,49 @@ public class PopupBonusGame : MonoBehaviour
 			1
 		};
 		UnityScript.Lang.Array weightedValues = new UnityScript.Lang.Array();
-		for (num = 0; num < array.Length; num++)
+		for (num = 0; num < prizes.Length; num++)
 		{
-			int num2 = array2[num];
-			for (int i = 0; i < num2; i++)
+			int weight = weights[num];
+			for (int i = 0; i < weight; i++)
 			{
-				weightedValues.Push(array[num]);
+				weightedValues.Push(prizes[num]);
 			}
 		}
-		array = (int[])weightedValues.ToBuiltin(typeof(int));
+		prizes = (int[])weightedValues.ToBuiltin(typeof(int));
 		// The integer overload of Random.Range excludes the upper bound, so every index 0..15 can
 		// be picked.
-		int num3 = array[UnityEngine.Random.Range(0, array.Length)];
+		int prize = prizes[UnityEngine.Random.Range(0, prizes.Length)];
 		// Helmet colliders are turned off before the result shows, so only one helmet can be
 		// picked per round.
 		for (num = 1; num <= 3; num++)
 		{
 			content.transform.Find("Helmet" + num).collider.enabled = false;
 		}
-		GameObject gameObject = content.transform.Find("Helmet" + value).gameObject;
-		gameObject.renderer.enabled = false;
+		GameObject helmet = content.transform.Find("Helmet" + value).gameObject;
+		helmet.renderer.enabled = false;
 		TextMesh textMesh = content.transform.Find("TxtValue").GetComponent(typeof(TextMesh)) as TextMesh;
 		// The prize text takes the picked helmet's x and y but keeps its own z depth.
-		textMesh.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, textMesh.transform.localPosition.z);
-		textMesh.text = "+ " + num3;
+		textMesh.transform.localPosition = new Vector3(helmet.transform.localPosition.x, helmet.transform.localPosition.y, textMesh.transform.localPosition.z);
+		textMesh.text = "+ " + prize;
 		attempts--;
 		RenderAttempts();
 		// The background collider becomes the tap-to-continue target after a pick; Reset turns it
 		// off again.
 		content.transform.Find("Background").collider.enabled = true;
 		content.transform.Find("TapToContinue").renderer.enabled = true;
-		int num4 = PlayerPrefs.GetInt("Coins");
-		num4 += num3;
+		int coins = PlayerPrefs.GetInt("Coins");
+		coins += prize;
 		// Coins are capped at 99999999, which stays well under the int limit when a prize is
 		// added.
-		if (num4 > 99999999)
+		if (coins > 99999999)
 		{
-			num4 = 99999999;
+			coins = 99999999;
 		}
-		PlayerPrefs.SetInt("Coins", num4);
-		GameObject gameObject2 = GameObject.Find("giftcard_sfx");
-		if ((bool)gameObject2)
+		PlayerPrefs.SetInt("Coins", coins);
+		GameObject giftcardSfx = GameObject.Find("giftcard_sfx");
+		if ((bool)giftcardSfx)
 		{
-			gameObject2.audio.Play();
+			giftcardSfx.audio.Play();
 		}
 	}
 
@@ -220,9 +220,9 @@ public class PopupBonusGame : MonoBehaviour
 		}
 		for (int i = 1; i <= 3; i++)
 		{
-			GameObject gameObject = content.transform.Find("Helmet" + i).gameObject;
-			gameObject.collider.enabled = true;
-			gameObject.renderer.enabled = true;
+			GameObject helmet = content.transform.Find("Helmet" + i).gameObject;
+			helmet.collider.enabled = true;
+			helmet.renderer.enabled = true;
 		}
 		content.transform.Find("Background").collider.enabled = false;
 		content.transform.Find("TapToContinue").renderer.enabled = false;

@@ -205,7 +205,7 @@ public class PopupBonusGame : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("Coins", coins);
 		GameObject giftcardSfx = GameObject.Find("giftcard_sfx");
-		if ((bool)giftcardSfx)
+		if (giftcardSfx)
 		{
 			giftcardSfx.audio.Play();
 		}

@@ -127,7 +127,7 @@ public class PopupEnterName : MonoBehaviour
 			{
 				// On mobile, close is refused while a field is being edited, so the keyboard is
 				// dismissed first.
-				if ((Object)currentInput) return;
+				if (currentInput) return;
 			}
 			
 			selected = target;
@@ -214,7 +214,7 @@ public class PopupEnterName : MonoBehaviour
 			content.transform.localPosition = new Vector3(content.transform.localPosition.x, value, content.transform.localPosition.z);
 		}
 		
-		if ((Object)currentInput)
+		if (currentInput)
 		{
 			cursorBlinkTime += deltaTime;
 			// Toggles every 0.25 s, so one full blink takes 0.5 s.
@@ -287,7 +287,7 @@ public class PopupEnterName : MonoBehaviour
 	public virtual void OnClickInput(string target)
 	{
 		// Tapping the field that is already active clears it and does not reopen the keyboard.
-		if ((Object)currentInput && currentInput.name == target)
+		if (currentInput && currentInput.name == target)
 		{
 			currentInput.text = string.Empty;
 			currentInputText = string.Empty;
@@ -367,7 +367,7 @@ public class PopupEnterName : MonoBehaviour
 
 		// Shows filtered text live. Once currentInput is null, CheckInputs puts the placeholder
 		// back into an empty field.
-		if ((Object)currentInput)
+		if (currentInput)
 			currentInput.text = FilterText(currentInputText);
 	}
 	

@@ -48,53 +48,53 @@ public class PopupEnterName : MonoBehaviour
 		// in OnExit.
 		gameObject.name = gameObject.name.Split("("[0])[0];
 		
-		foreach (Transform children in transform)
+		foreach (Transform child in transform)
 		{
-			switch (children.gameObject.name)
+			switch (child.gameObject.name)
 			{
 			case "Content":
-				content = children.gameObject;
+				content = child.gameObject;
 				// Starts the content one bound (2048) above its layout spot so AnimateEnter can
 				// slide it down to y = 0.
-				children.localPosition = new Vector3(children.localPosition.x, children.localPosition.y + bound, children.localPosition.z);
+				child.localPosition = new Vector3(child.localPosition.x, child.localPosition.y + bound, child.localPosition.z);
 				break;
 				
 			case "Tint":
-				tint = children.gameObject;
+				tint = child.gameObject;
 				break;
 				
 			case "Camera":
-				camera = (Camera)children.gameObject.GetComponent(typeof(Camera));
+				camera = (Camera)child.gameObject.GetComponent(typeof(Camera));
 				break;
 				
 			case "Blocker":
-				blocker = children.gameObject;
+				blocker = child.gameObject;
 				break;
 			}
 		}
 		
-		foreach (Transform children in content.transform)
+		foreach (Transform child in content.transform)
 		{
-			switch (children.gameObject.name)
+			switch (child.gameObject.name)
 			{
 			case "BtnClose":
-				btnClose = (TouchButtonSpriteSheet)children.gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
+				btnClose = (TouchButtonSpriteSheet)child.gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
 				break;
 			
 			case "TxtPlayer":
-				txtPlayer = (TextMesh)children.gameObject.GetComponent(typeof(TextMesh));
+				txtPlayer = (TextMesh)child.gameObject.GetComponent(typeof(TextMesh));
 				break;
 				
 			case "Cursor":
-				cursor = children.gameObject;
+				cursor = child.gameObject;
 				break;
 				
 			case "BtnSubmit":
-				btnSubmit = (TouchButtonSpriteSheet)children.gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
+				btnSubmit = (TouchButtonSpriteSheet)child.gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
 				break;
 				
 			case "BtnPlayer":
-				btnPlayer = (TouchButtonSpriteSheet)children.gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
+				btnPlayer = (TouchButtonSpriteSheet)child.gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
 				break;
 			}
 		}
@@ -143,9 +143,9 @@ public class PopupEnterName : MonoBehaviour
 			
 			closing = true;
 			
-			var collider = content.GetComponentsInChildren(typeof(Collider));
-			for (var i = 0; i < collider.Length; i++)
-				(collider[i] as Collider).enabled = false;
+			var colliders = content.GetComponentsInChildren(typeof(Collider));
+			for (var i = 0; i < colliders.Length; i++)
+				(colliders[i] as Collider).enabled = false;
 			
 			break;
 			

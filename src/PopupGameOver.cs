@@ -127,8 +127,8 @@ public class PopupGameOver : MonoBehaviour
 
 		selected = target;
     // Turns off every collider so no second click can register during the scene change.
-    var collider = content.GetComponentsInChildren(typeof(Collider));
-    for (var i = 0; i < collider.Length; i++) (collider[i] as Collider).enabled = false;
+    var colliders = content.GetComponentsInChildren(typeof(Collider));
+    for (var i = 0; i < colliders.Length; i++) (colliders[i] as Collider).enabled = false;
 		Sound.Instance().sfxClickButton.Play();
 
 		// The scene loads at once; AnimateExit is not called from Update.

@@ -36,13 +36,12 @@ public class PopupAchievementEarned : MonoBehaviour
 		if (Achievements.Instance().GetAmountInQueue() != 0)
 		{
 			achievement = Achievements.Instance().GetFirstInQueue();
-			GameObject gameObject = content.transform.Find("Icon").gameObject;
-			gameObject.renderer.material.mainTexture = (Resources.Load("Trophies/" + achievement.image, typeof(Texture2D)) as Texture2D);
-			float x = 0.5f;
-			Vector2 textureOffset = gameObject.renderer.material.mainTextureOffset;
-			textureOffset.x = x;
-			gameObject.renderer.material.mainTextureOffset = textureOffset;
-			(content.transform.Find("Label1").gameObject.GetComponent(typeof(TextMesh)) as TextMesh).text = achievement.label1 + " " + achievement.label2 + "\n" + "+ " + achievement.reward + " coins!";
+			GameObject icon = content.transform.Find("Icon").gameObject;
+			icon.renderer.material.mainTexture = (Resources.Load("Trophies/" + achievement.image, typeof(Texture2D)) as Texture2D);
+			Vector2 textureOffset = icon.renderer.material.mainTextureOffset;
+			textureOffset.x = 0.5f;
+			icon.renderer.material.mainTextureOffset = textureOffset;
+			(content.transform.Find("Label1").gameObject.GetComponent(typeof(TextMesh)) as TextMesh).text = achievement.label1 + " " + achievement.label2 + "\n+ " + achievement.reward + " coins!";
 			(content.transform.Find("Description").gameObject.GetComponent(typeof(TextMesh)) as TextMesh).text = achievement.description;
 		}
 	}

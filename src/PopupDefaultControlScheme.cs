@@ -156,11 +156,10 @@ public class PopupDefaultControlScheme : MonoBehaviour
 
 	public virtual void OnClickControlScheme(string value)
 	{
-		PopupDefaultControlScheme popupDefaultControlScheme = this;
 		// The scheme is stored in lower case so it matches the lower-cased child names in
 		// RenderControlScheme.
 		SetControlScheme(value.ToLower());
-		popupDefaultControlScheme.RenderControlScheme();
+		RenderControlScheme();
 		OnClick(value);
 	}
 
@@ -172,28 +171,27 @@ public class PopupDefaultControlScheme : MonoBehaviour
 
 	private void RenderControlScheme()
 	{
-		GameObject gameObject = GameObject.Find("ControlSchemes");
-		System.Collections.IEnumerator enumerator = gameObject.transform.GetEnumerator();
+		GameObject controlSchemes = GameObject.Find("ControlSchemes");
+		System.Collections.IEnumerator enumerator = controlSchemes.transform.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
-			object current = enumerator.Current;
-			Transform transform = current as Transform;
+			Transform child = enumerator.Current as Transform;
 			// Children without a collider are not scheme buttons and are skipped.
-			if (!(transform.gameObject.collider))
+			if (!(child.gameObject.collider))
 			{
 				continue;
 			}
-			if (transform.gameObject.name.ToLower() == controlScheme)
+			if (child.gameObject.name.ToLower() == controlScheme)
 			{
 				// The chosen scheme is tinted and made unclickable; every other button goes back
 				// to white and clickable.
-				transform.gameObject.renderer.material.color = new Color(0.902f, 0.098f, 0.224f);
-				transform.collider.enabled = false;
+				child.gameObject.renderer.material.color = new Color(0.902f, 0.098f, 0.224f);
+				child.collider.enabled = false;
 			}
 			else
 			{
-				transform.gameObject.renderer.material.color = new Color(1f, 1f, 1f);
-				transform.collider.enabled = true;
+				child.gameObject.renderer.material.color = new Color(1f, 1f, 1f);
+				child.collider.enabled = true;
 			}
 		}
 	}

@@ -100,8 +100,7 @@ public class Shop : MonoBehaviour {
             y = destination;
             entered = true;
         }
-        float y2; float y3; float z;
-        content.transform.localPosition = new Vector3((float)content.transform.localPosition.x, y2 = y3 = y, z = (float)content.transform.localPosition.z);
+        content.transform.localPosition = new Vector3(content.transform.localPosition.x, y, content.transform.localPosition.z);
         if (!entered) return;
         SingleTouch.Instance().EnableInput(true);
     }
@@ -122,8 +121,7 @@ public class Shop : MonoBehaviour {
             y = destination;
             exited = true;
         }
-        float x;
-        content.transform.localPosition = new Vector3(x = (float)content.transform.localPosition.x, y, (float)content.transform.localPosition.z);
+        content.transform.localPosition = new Vector3(content.transform.localPosition.x, y, content.transform.localPosition.z);
         if (exited) OnExit();
     }
 
@@ -139,9 +137,8 @@ public class Shop : MonoBehaviour {
     }
 
     public virtual void OnExit() {
-        string z;
-        if ((z = selected) == "BtnHome") Scenes.Instance().LoadScene("Title");
-        else if (z == "BtnBack") Scenes.Instance().LoadScene("MainMenu");
+        if (selected == "BtnHome") Scenes.Instance().LoadScene("Title");
+        else if (selected == "BtnBack") Scenes.Instance().LoadScene("MainMenu");
     }
 
     public virtual void CalculateTargetCoins() {
@@ -167,7 +164,7 @@ public class Shop : MonoBehaviour {
             // marker.
             if (type == "Character") productPrevious = (GameObject)Instantiate(prefabProductCharacter); else productPrevious = (GameObject)Instantiate(prefabProduct);
             productPrevious.transform.parent = scrollPane.transform;
-            productPrevious.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
+            productPrevious.transform.localPosition = new Vector3(0, 0, 0);
             if (productRulePrevious != null) {
                 var productPosition = productPrevious.transform.position;
                 // Every Slot product shares the first slot's row; RenderProducts then moves all
@@ -249,13 +246,12 @@ public class Shop : MonoBehaviour {
             if (type == "Slot") {
                 // The slot number comes from the image name, such as shopItems_slot2 giving 2.
                 var number = Int32.Parse(button.outArgument.Replace("shopItems_slot", String.Empty));
-                float x;
-                child.localPosition = new Vector3((float)(x = 0), (float)child.localPosition.y, (float)child.localPosition.z);
+                child.localPosition = new Vector3(0, child.localPosition.y, child.localPosition.z);
                 // Only one slot product sits in view at x 0, the next one to buy, or slot 3 once
                 // two are owned; the rest go 768 to the right.
                 if (slots >= 2) {
-                    if (number != 3) child.localPosition = new Vector3((float)(x = child.localPosition.x + 768), (float)child.localPosition.y, (float)child.localPosition.z);
-                } else if (number != slots + 1) child.localPosition = new Vector3((float)(x = child.localPosition.x + 768), (float)child.localPosition.y, (float)child.localPosition.z);
+                    if (number != 3) child.localPosition = new Vector3(child.localPosition.x + 768, child.localPosition.y, child.localPosition.z);
+                } else if (number != slots + 1) child.localPosition = new Vector3(child.localPosition.x + 768, child.localPosition.y, child.localPosition.z);
             }
             if (type == "Character") {
                 var lblName = (TextMesh)child.Find("Label1").gameObject.GetComponent(typeof(TextMesh));

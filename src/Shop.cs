@@ -149,11 +149,11 @@ public class Shop : MonoBehaviour {
         var scrollPane = (ScrollPaneSmoothVertical)content.transform.Find("ScrollPane").gameObject.GetComponent(typeof(ScrollPaneSmoothVertical));
         var space = 58;
         var slots = PlayerPrefs.GetInt("Slots");
-        var t = ((TextAsset)Resources.Load("XML/shop", typeof(TextAsset))).text;
-        var b = new XMLParser();
-        var x = b.Parse(t);
-        var products = x.GetNodeList("doc>0>products>0>product");
-        GameObject productPrevious = null;
+        var xml = ((TextAsset)Resources.Load("XML/shop", typeof(TextAsset))).text;
+        var parser = new XMLParser();
+        var doc = parser.Parse(xml);
+        var products = doc.GetNodeList("doc>0>products>0>product");
+        GameObject productObject = null;
         GameObject productRulePrevious = null;
         GameObject productFirstSlot = null;
         bool hasCharacters = true;
@@ -162,48 +162,48 @@ public class Shop : MonoBehaviour {
             var type = product.GetValue("@type");
             // Product order follows shop.xml; each entry is placed below the previous one's Rule2
             // marker.
-            if (type == "Character") productPrevious = (GameObject)Instantiate(prefabProductCharacter); else productPrevious = (GameObject)Instantiate(prefabProduct);
-            productPrevious.transform.parent = scrollPane.transform;
-            productPrevious.transform.localPosition = new Vector3(0, 0, 0);
+            if (type == "Character") productObject = (GameObject)Instantiate(prefabProductCharacter); else productObject = (GameObject)Instantiate(prefabProduct);
+            productObject.transform.parent = scrollPane.transform;
+            productObject.transform.localPosition = new Vector3(0, 0, 0);
             if (productRulePrevious != null) {
-                var productPosition = productPrevious.transform.position;
+                var productPosition = productObject.transform.position;
                 // Every Slot product shares the first slot's row; RenderProducts then moves all
                 // but one off to the side.
                 if (type == "Slot" && productFirstSlot != null) productPosition.y = productFirstSlot.transform.position.y;
                 else productPosition.y = productRulePrevious.transform.position.y;
-                productPrevious.transform.position = productPosition;
+                productObject.transform.position = productPosition;
             }
-            if (type == "Slot" && productFirstSlot == null) productFirstSlot = productPrevious;
+            if (type == "Slot" && productFirstSlot == null) productFirstSlot = productObject;
             var label1 = product.GetValue("@label1");
-            ((TextMesh)productPrevious.transform.Find("Label1").gameObject.GetComponent(typeof(TextMesh))).text = label1;
-            ((TextMesh)productPrevious.transform.Find("Label2").gameObject.GetComponent(typeof(TextMesh))).text = product.GetValue("@label2");
+            ((TextMesh)productObject.transform.Find("Label1").gameObject.GetComponent(typeof(TextMesh))).text = label1;
+            ((TextMesh)productObject.transform.Find("Label2").gameObject.GetComponent(typeof(TextMesh))).text = product.GetValue("@label2");
             var description = Text.AddLineBreaks(product.GetValue("@description"), 42);
-            ((TextMesh)productPrevious.transform.Find("Description").gameObject.GetComponent(typeof(TextMesh))).text = description;
+            ((TextMesh)productObject.transform.Find("Description").gameObject.GetComponent(typeof(TextMesh))).text = description;
             var cost = product.GetValue("@cost");
-            var lblCost = (TextMesh)productPrevious.transform.Find("Cost").gameObject.GetComponent(typeof(TextMesh));
+            var lblCost = (TextMesh)productObject.transform.Find("Cost").gameObject.GetComponent(typeof(TextMesh));
             if (cost == "0") lblCost.text = String.Empty;
             else lblCost.text = "Cost: " + Math2.GetIntFormatted(Int32.Parse(cost));
-            ((TouchButtonSpriteSheet)productPrevious.transform.Find("BtnBuy").gameObject.GetComponent(typeof(TouchButtonSpriteSheet))).upArgument = product.GetValue("@type");
+            ((TouchButtonSpriteSheet)productObject.transform.Find("BtnBuy").gameObject.GetComponent(typeof(TouchButtonSpriteSheet))).upArgument = product.GetValue("@type");
             var image = product.GetValue("@image");
-            productPrevious.transform.Find("Icon").gameObject.GetComponent<Renderer>().material.mainTexture = (Texture2D)Resources.Load("Shop/" + image, typeof(Texture2D));
+            productObject.transform.Find("Icon").gameObject.GetComponent<Renderer>().material.mainTexture = (Texture2D)Resources.Load("Shop/" + image, typeof(Texture2D));
             // The top divider is hidden on the first product and on the first slot after non-slot
             // entries.
             if (i == 0 || (type == "Slot" && !hasCharacters)) {
-                productPrevious.transform.Find("Rule1").gameObject.GetComponent<Renderer>().enabled = false;
+                productObject.transform.Find("Rule1").gameObject.GetComponent<Renderer>().enabled = false;
                 if (type == "Slot") hasCharacters = false;
             }
-            productRulePrevious = productPrevious.transform.Find("Rule2").gameObject;
+            productRulePrevious = productObject.transform.Find("Rule2").gameObject;
             productRulePrevious.GetComponent<Renderer>().enabled = false;
-            var scriptButton = (TouchButtonSpriteSheet)productPrevious.transform.Find("BtnBuy").gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
+            var scriptButton = (TouchButtonSpriteSheet)productObject.transform.Find("BtnBuy").gameObject.GetComponent(typeof(TouchButtonSpriteSheet));
             // Encoded as type_cost_label; RenderProducts and OnClickProduct split on underscore,
             // so type and cost must contain none.
             scriptButton.upArgument = product.GetValue("@type") + "_" + cost + "_" + label1;
             scriptButton.outArgument = image;
-            var btnSelect = productPrevious.transform.Find("BtnSelect");
+            var btnSelect = productObject.transform.Find("BtnSelect");
             if (btnSelect != null) ((TouchButtonSpriteSheet)btnSelect.gameObject.GetComponent(typeof(TouchButtonSpriteSheet))).upArgument = label1;
         }
         // Scroll length is taken from the last product's rule position, less the spacing.
-        if (productPrevious != null && productRulePrevious != null) scrollPane.Reset(767 - SingleTouch.Instance().GetCroppedPixels3(), Mathf.Abs(productRulePrevious.transform.localPosition.y) + Mathf.Abs(productPrevious.transform.localPosition.y) - space);
+        if (productObject != null && productRulePrevious != null) scrollPane.Reset(767 - SingleTouch.Instance().GetCroppedPixels3(), Mathf.Abs(productRulePrevious.transform.localPosition.y) + Mathf.Abs(productObject.transform.localPosition.y) - space);
     }
 
     public virtual void RenderProducts() {
@@ -296,13 +296,13 @@ public class Shop : MonoBehaviour {
                 child.gameObject.GetComponent<Renderer>().enabled = true;
                 var image = (Texture2D)Resources.Load("Powerups/Images/slot_" + ppStr.ToLower(), typeof(Texture2D));
                 child.gameObject.GetComponent<Renderer>().material.mainTexture = image;
-                float scale2 = 1;
+                float scale = 1;
                 var size = new Vector2(image.width, image.height);
-                float scale = 86;
+                float maxWidth = 86;
                 // Icons wider than 86 are scaled down to 86 wide, keeping aspect; narrower ones
                 // stay at pixel size.
-                if (size.x > scale) scale2 = scale / size.x;
-                child.localScale = new Vector3(size.x * scale2, size.y * scale2, 1);
+                if (size.x > maxWidth) scale = maxWidth / size.x;
+                child.localScale = new Vector3(size.x * scale, size.y * scale, 1);
             } else child.gameObject.GetComponent<Renderer>().enabled = false;
         }
         // Shows any queued achievement popup, such as one earned by spending coins.
@@ -313,7 +313,7 @@ public class Shop : MonoBehaviour {
         var product = value.Split("_"[0]);
         var type = product[0];
         var cost = Int32.Parse(product[1]);
-        var value2 = product[2];
+        var label = product[2];
         var slots = PlayerPrefs.GetInt("Slots");
         // Coins are deducted here without checking the balance; buttons disabled by RenderProducts
         // gate purchases.
@@ -332,7 +332,7 @@ public class Shop : MonoBehaviour {
             PlayerPrefs.SetInt("Slots", slots + 1);
             RenderProducts();
         } else if (type == "Character") {
-            PlayerPrefs.SetInt(type + value2, 1);
+            PlayerPrefs.SetInt(type + label, 1);
             RenderProducts();
         } else {
             StartCoroutine_Auto(GoogleAnalytics.Instance().Track("purchase" + type + cost, 1));

@@ -30,7 +30,7 @@ public class Title : MonoBehaviour
 				Startup.Init ();
 				SingleTouch.Instance ().EnableInput (false);
 
-				float mi = SingleTouch.Instance ().GetCroppedPixels3 () / 2f;
+				float halfCroppedPixels = SingleTouch.Instance ().GetCroppedPixels3 () / 2f;
 				
 				content = transform.Find ("Content").gameObject;
 				Vector3 contentPos = content.transform.localPosition;
@@ -45,11 +45,11 @@ public class Title : MonoBehaviour
 				rssFeed = (RssFeed) objBottom.transform.Find ("Rss").Find ("Feed").gameObject.GetComponent (typeof(RssFeed));
 				
 				Vector3 middlePos = objMiddle.transform.position;
-				middlePos.y = objMiddle.transform.position.y + mi * 0.75f;
+				middlePos.y = objMiddle.transform.position.y + halfCroppedPixels * 0.75f;
 				objMiddle.transform.position = middlePos;
 				
 				Vector3 bottomPos = objBottom.transform.position;
-				bottomPos.y = objBottom.transform.position.y + mi * 2;
+				bottomPos.y = objBottom.transform.position.y + halfCroppedPixels * 2;
 				objBottom.transform.position = bottomPos;
 				
 				// Each logo starts 788 units left of its resting x of 0, and AnimateLogos slides

@@ -89,8 +89,8 @@ public class PopupNewCharacters : MonoBehaviour
 	public virtual void OnClick(string target)
 	{
 		selected = target;
-    var collider = content.GetComponentsInChildren(typeof(Collider));
-    for (var i = 0; i < collider.Length; i++) (collider[i] as Collider).enabled = false;
+    var colliders = content.GetComponentsInChildren(typeof(Collider));
+    for (var i = 0; i < colliders.Length; i++) (colliders[i] as Collider).enabled = false;
 		Sound.Instance().sfxClickButton.Play();
 	}
 	

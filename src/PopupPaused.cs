@@ -23,20 +23,20 @@ public class PopupPaused : MonoBehaviour
 		Time.timeScale = 0;
 		gameObject.name = gameObject.name.Split("("[0])[0];
 		
-		foreach (Transform children in transform)
+		foreach (Transform child in transform)
 		{
-			switch (children.gameObject.name)
+			switch (child.gameObject.name)
 			{
 			case "Tint":
-				tint = children.gameObject;
+				tint = child.gameObject;
 				break;
 				
 			case "Camera":
-				camera = (Camera)children.gameObject.GetComponent(typeof(Camera));
+				camera = (Camera)child.gameObject.GetComponent(typeof(Camera));
 				break;
 				
 			case "BtnHome":
-				btnHome = children.gameObject;
+				btnHome = child.gameObject;
 				break;
 			}
 		}

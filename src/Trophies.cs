@@ -201,7 +201,7 @@ public class Trophies : MonoBehaviour
 				
 				var doc = xp.Parse (res);
 				
-				GameObject nodesTrophy = null;
+				GameObject trophyRulePrevious = null;
 				
 				// Each achievement node becomes one row, in file order.
 				var nodes = doc.GetNodeList ("doc>0>achievements>0>achievement");
@@ -233,9 +233,9 @@ public class Trophies : MonoBehaviour
 					
 					// Each row is placed at the y of the previous row's Rule2 marker, which stacks
 					// the rows downward.
-					if (nodesTrophy) {
+					if (trophyRulePrevious) {
 						Vector3 trophyPos = trophy.transform.position;
-						trophyPos.y = nodesTrophy.transform.position.y;
+						trophyPos.y = trophyRulePrevious.transform.position.y;
 						trophy.transform.position = trophyPos;
 					}
 					
@@ -281,14 +281,14 @@ public class Trophies : MonoBehaviour
 					
 					// Every Rule2 is hidden, because it serves only as a position marker for the
 					// next row.
-					nodesTrophy = trophy.transform.Find ("Rule2").gameObject;
-					nodesTrophy.renderer.enabled = false;
+					trophyRulePrevious = trophy.transform.Find ("Rule2").gameObject;
+					trophyRulePrevious.renderer.enabled = false;
 					
 					// After the last row, the scroll pane is sized. inner is the visible height,
 					// 767 minus the cropped pixels, and outter is the content height minus offset.
 					if (i == nodes.length - 1) {
 						var inner = 767f - SingleTouch.Instance ().GetCroppedPixels3 ();
-						var outter = Mathf.Abs (nodesTrophy.transform.localPosition.y) + Mathf.Abs (trophy.transform.localPosition.y) - offset;
+						var outter = Mathf.Abs (trophyRulePrevious.transform.localPosition.y) + Mathf.Abs (trophy.transform.localPosition.y) - offset;
 						
 						scroll.Reset (inner, outter);
 					}

@@ -103,11 +103,10 @@ public class Instructions : MonoBehaviour {
     }
     //-----------------------------------------------------------------------------------------------
     public void OnExit() {
-        var name = this.selected;
-        if(name == "BtnHome") {
+        if(this.selected == "BtnHome") {
             Scenes.Instance().LoadScene("Title");
         }
-        else if(name == "BtnBack") {
+        else if(this.selected == "BtnBack") {
             Scenes.Instance().LoadScene("MainMenu");
         }
     }

@@ -116,26 +116,25 @@ public class MainMenu : MonoBehaviour {
     }
     //-----------------------------------------------------------------------------------------------
     public void OnExit() {
-        var name = this.selected;
-        if(name == "BtnBack") {
+        if(this.selected == "BtnBack") {
             Scenes.Instance().LoadScene("Title");
         }
-        else if(name == "BtnInstructions") {
+        else if(this.selected == "BtnInstructions") {
             Scenes.Instance().LoadScene("Instructions");
         }
-        else if(name == "BtnOptions") {
+        else if(this.selected == "BtnOptions") {
             Scenes.Instance().LoadScene("Options");
         }
-        else if(name == "BtnPlay") {
+        else if(this.selected == "BtnPlay") {
             Scenes.Instance().LoadScene("LoadingWebAdvertisement");
         }
-        else if(name == "BtnScores") {
+        else if(this.selected == "BtnScores") {
             Scenes.Instance().LoadScene("TopScores");
         }
-        else if(name == "BtnShop") {
+        else if(this.selected == "BtnShop") {
             Scenes.Instance().LoadScene("Shop");
         }
-        else if(name == "BtnTrophies") {
+        else if(this.selected == "BtnTrophies") {
             Scenes.Instance().LoadScene("Trophies");
         }
     }

@@ -104,11 +104,10 @@ public class Options : MonoBehaviour {
     }
     //-----------------------------------------------------------------------------------------------
     public void OnExit() {
-        var name = this.selected;
-        if(name == "BtnHome") {
+        if(this.selected == "BtnHome") {
             Scenes.Instance().LoadScene("Title");
         }
-        else if(name == "BtnBack") {
+        else if(this.selected == "BtnBack") {
             Scenes.Instance().LoadScene("MainMenu");
         }
     }
@@ -125,12 +124,11 @@ public class Options : MonoBehaviour {
     }
     //-----------------------------------------------------------------------------------------------
     public void SetVolume(string type, float value) {
-        var name = type;
-        if(name == "Sfx") {
+        if(type == "Sfx") {
             sfx = value;
             PlayerPrefs.SetFloat("Sfx", sfx);
         }
-        else if(name == "Music") {
+        else if(type == "Music") {
             music = value;
             PlayerPrefs.SetFloat("Music", music);
         }

@@ -38,7 +38,7 @@ public class Instructions : MonoBehaviour {
             return;
         if(this.selected.Length > 0)
             return;
-        var target = (float)0;
+        var target = 0f;
         // Speed is 15 times the remaining distance, held between 100 and 2500: from 1364 it starts
         // at 2500 and slows near 0.
         var speed = Mathf.Abs(content.transform.localPosition.y - target);

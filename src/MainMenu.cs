@@ -40,7 +40,7 @@ public class MainMenu : MonoBehaviour {
             return;
         if(this.selected.Length > 0)
             return;
-        var target = (float)0;
+        var target = 0f;
         var speed = Mathf.Abs(content.transform.localPosition.y - target);
         speed *= 15;
         if(speed > 2500)

@@ -102,7 +102,7 @@ public class Jumbotron : MonoBehaviour
     }
     private void DisplayAd()
     {
-        Texture2D ad = Advertisements.Instance().jumbotron[adIndex] as Texture2D;
+        Texture2D ad = Advertisements.Instance().jumbotron[adIndex];
         // A missing texture hides the plane rather than showing the last ad.
         if (ad)
         {
@@ -174,7 +174,7 @@ public class Jumbotron : MonoBehaviour
         }
 
         // Three frames laid side by side, so frame offsets are 0, 1/3 and 2/3.
-        var textureOffset = System.Convert.ToSingle(specialFrameIndex)/3f;
+        var textureOffset = specialFrameIndex/3f;
         var vec = spritesheet.renderer.material.mainTextureOffset;
         vec.x = textureOffset;
         spritesheet.renderer.material.mainTextureOffset = vec;

@@ -46,7 +46,7 @@ public class LoadingWebAdvertisement : MonoBehaviour {
         this.timer -= Time.deltaTime;
         // in the last second, show the ad once it is loaded
         if(this.timer <= 1 && texture != null && !loaded) {
-            ad.renderer.material.mainTexture = (Texture2D)texture;
+            ad.renderer.material.mainTexture = texture;
             timer = 3;
             loaded = true;
         }

@@ -147,7 +147,7 @@ public class Options : MonoBehaviour {
         var _audios = new UnityScript.Lang.Array(content.GetComponentsInChildren(typeof(Options_Slider_Audio)));
         audios = (Options_Slider_Audio[])_audios.ToBuiltin(typeof(Options_Slider_Audio));
         for(var i = 0; i < audios.Length; i++) {
-            var audio = ((Options_Slider_Audio)audios[i]);
+            var audio = audios[i];
             // A slider's role comes from its parent's name; other names are left as they are.
             var name = audio.transform.parent.name;
             // set sfx volume

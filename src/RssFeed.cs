@@ -116,7 +116,7 @@ public class RssFeed : MonoBehaviour
 		int _i;
 		TextMesh textMesh = null;
 		for(_i=0; _i<textMeshes.Count; _i++){
-			textMesh = textMeshes[_i] as TextMesh;
+			textMesh = textMeshes[_i];
 			Destroy(textMesh.gameObject);
 		}
 		textMeshes = new List<TextMesh>();
@@ -187,7 +187,7 @@ public class RssFeed : MonoBehaviour
 				// Each word sits 16 units after the right edge of the previous mesh, and index i-1
 				// works because skipped and merged words are removed from the list.
 				if(_i>0){
-					TextMesh _jokr = textMeshes[_i-1] as TextMesh;
+					TextMesh _jokr = textMeshes[_i-1];
 					_position = textMesh.gameObject.transform.localPosition;
 					_position.x = _jokr.transform.localPosition.x + _jokr.renderer.bounds.size.x + _size;
 					textMesh.gameObject.transform.localPosition = _position;
@@ -204,8 +204,8 @@ public class RssFeed : MonoBehaviour
 		// Text that yields no word leaves the ticker empty.
 		if(textMeshes.Count==0)
 			return;
-		TextMesh _jack = textMeshes[0] as TextMesh;
-		TextMesh _jill = textMeshes[_i-1] as TextMesh;
+		TextMesh _jack = textMeshes[0];
+		TextMesh _jill = textMeshes[_i-1];
 		width = _jack.transform.localPosition.x + _jill.transform.localPosition.x + _jill.renderer.bounds.size.x;
 	}
 	

@@ -187,9 +187,9 @@ public class RssFeed : MonoBehaviour
 				// Each word sits 16 units after the right edge of the previous mesh, and index i-1
 				// works because skipped and merged words are removed from the list.
 				if(_i>0){
-					TextMesh _jokr = textMeshes[_i-1];
+					TextMesh _previous = textMeshes[_i-1];
 					_position = textMesh.gameObject.transform.localPosition;
-					_position.x = _jokr.transform.localPosition.x + _jokr.renderer.bounds.size.x + _size;
+					_position.x = _previous.transform.localPosition.x + _previous.renderer.bounds.size.x + _size;
 					textMesh.gameObject.transform.localPosition = _position;
 				}else{
 					_position = textMesh.gameObject.transform.localPosition;
@@ -204,9 +204,9 @@ public class RssFeed : MonoBehaviour
 		// Text that yields no word leaves the ticker empty.
 		if(textMeshes.Count==0)
 			return;
-		TextMesh _jack = textMeshes[0];
-		TextMesh _jill = textMeshes[_i-1];
-		width = _jack.transform.localPosition.x + _jill.transform.localPosition.x + _jill.renderer.bounds.size.x;
+		TextMesh _first = textMeshes[0];
+		TextMesh _last = textMeshes[_i-1];
+		width = _first.transform.localPosition.x + _last.transform.localPosition.x + _last.renderer.bounds.size.x;
 	}
 	
 	private string ParseText(string value){

@@ -92,10 +92,10 @@ public class RssFeed : MonoBehaviour
 			string[] _texts = _www.text.Split('|');
 			string _text = string.Empty;
 			for(int _i=0; _i<_texts.Length; _i++){
-				string _pipe = string.Empty;
+				string _separator = string.Empty;
 				if(_i>0)
-					_pipe = " ";
-				_text += _pipe + _texts[_i];
+					_separator = " ";
+				_text += _separator + _texts[_i];
 			}
 			SetText(_text);
 			_www.Dispose();

@@ -73,10 +73,10 @@ public class Sound : MonoBehaviour
 			_gameObject.audio.volume = volume;
 	}
 	
-	public void OnPause(bool @bool){
+	public void OnPause(bool pause){
 		GameObject[] _gameObjects = GameObject.FindGameObjectsWithTag("Sfx");
 		foreach(GameObject _gameObject in _gameObjects){
-			if(@bool){
+			if(pause){
 				if(_gameObject.audio.isPlaying)
 					_gameObject.audio.Pause();
 			}else{

@@ -73,8 +73,7 @@ public class Options_Slider_Audio : MonoBehaviour {
     }
 
     private void Drag(bool calibrate) {
-        var forward = Vector3.forward;
-        var plane = new Plane(forward, transform.position);
+        var plane = new Plane(Vector3.forward, transform.position);
         var ray = cam.ScreenPointToRay(SingleTouch.Instance().GetPosition());
         float hitDistance = 0;
         if (!plane.Raycast(ray, out hitDistance)) return;

@@ -6,7 +6,7 @@ using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Top scores, the leaderboards client and the loading screen's ad (jobs J15, J6).</summary>
+/// <summary>Top scores, the leaderboards client and the loading screen's ad.</summary>
 public class ScoreTests
 {
 	/// <summary>A game server stand-in of the test's own on a free port, started or not (a server that is down);

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The shop, promo codes, trophies and the rating prompt (jobs J12, J13, J14, J2).</summary>
+/// <summary>The shop, promo codes, trophies and the rating prompt.</summary>
 public class ShopTests
 {
 	/// <summary>Starts past the first run with these prefs and opens the Shop from Title.</summary>

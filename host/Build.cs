@@ -84,8 +84,7 @@ namespace Runner
 		/// <summary>An audio source on its own object.</summary>
 		public static AudioSource Audio(string name, GameObject parent, string tag = "Sfx")
 		{
-			var source = Obj(name, parent).Tagged(tag).Add<AudioSource>();
-			return source;
+			return Obj(name, parent).Tagged(tag).Add<AudioSource>();
 		}
 
 		/// <summary>An animation with clips of the given lengths; the first is the default clip.</summary>

@@ -9,7 +9,7 @@ namespace Runner
 		public static void Register()
 		{
 			Host.RegisterScene("Splash", () => Root<Splash>("Splash", "Scene"));
-			Host.RegisterScene("Title", Title);
+			Host.RegisterScene("Title", TitleScene);
 			Host.RegisterScene("MainMenu", MainMenuScene);
 			Host.RegisterScene("Options", OptionsScene);
 			Host.RegisterScene("Instructions", InstructionsScene);
@@ -54,7 +54,7 @@ namespace Runner
 				Button(scheme, schemes, x, 0, target, "OnClickControlScheme");
 		}
 
-		private static void Title()
+		private static void TitleScene()
 		{
 			var root = Root<Title>("Title", "Scene");
 			var content = Obj("Content", root);

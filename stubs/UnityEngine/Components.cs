@@ -311,19 +311,19 @@ namespace UnityEngine
 		{
 			if (d == null) return null;
 			if (d.Length >= 24 && d[0] == 0x89 && d[1] == (byte)'P' && d[2] == (byte)'N' && d[3] == (byte)'G')
-				return (Big(d, 16, 4), Big(d, 20, 4));
+				return (BigEndian(d, 16, 4), BigEndian(d, 20, 4));
 			if (d.Length >= 4 && d[0] == 0xFF && d[1] == 0xD8)
 				for (int i = 2; i + 9 < d.Length;)
 				{
 					if (d[i] != 0xFF) return null;
 					int marker = d[i + 1];
-					if (marker >= 0xC0 && marker <= 0xC3) return (Big(d, i + 7, 2), Big(d, i + 5, 2));
-					i += 2 + Big(d, i + 2, 2);
+					if (marker >= 0xC0 && marker <= 0xC3) return (BigEndian(d, i + 7, 2), BigEndian(d, i + 5, 2));
+					i += 2 + BigEndian(d, i + 2, 2);
 				}
 			return null;
 		}
 
-		private static int Big(byte[] d, int at, int n)
+		private static int BigEndian(byte[] d, int at, int n)
 		{
 			int v = 0;
 			for (int i = 0; i < n; i++) v = (v << 8) | d[at + i];

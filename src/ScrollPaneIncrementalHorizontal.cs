@@ -62,7 +62,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         this.OnTouchStay();
         // Whichever pane has passed its drag threshold wins, and the other pane's touch is
         // released so both never move together.
-        if (((bool)this.parentPane))
+        if (this.parentPane)
         {
             if (this.GetScrolled())
             {
@@ -108,7 +108,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         this.current = btn;
         this.next = current;
         this.touchTime = 0;
-        if (((bool)this.parentPane))
+        if (this.parentPane)
         {
             this.parentPane.OnScrollStart();
         }
@@ -420,7 +420,7 @@ public class ScrollPaneIncrementalHorizontal : UnityEngine.MonoBehaviour
         // Markers are found by name each frame. Under each child, "On" and "Off" renderers show
         // whether that child's name matches the current page.
         UnityEngine.GameObject markerFolder = UnityEngine.GameObject.Find("Markers");
-        if (!((bool)markerFolder))
+        if (!markerFolder)
         {
             return;
         }

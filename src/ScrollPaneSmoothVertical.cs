@@ -44,7 +44,7 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
             return;
         }
         this.CalculateScroll();
-        if (((bool)this.childPane))
+        if (this.childPane)
         {
             if (this.GetScrolled())
             {
@@ -66,11 +66,11 @@ public class ScrollPaneSmoothVertical : UnityEngine.MonoBehaviour
         // them hidden near each end.
         if (this.startY != this.endY)
         {
-            if (((bool)this.arrowUp))
+            if (this.arrowUp)
             {
                 this.arrowUp.renderer.enabled = (this.scrollPane.transform.localPosition.y > this.startY + 32);
             }
-            if (((bool)this.arrowDown))
+            if (this.arrowDown)
             {
                 this.arrowDown.renderer.enabled = (this.scrollPane.transform.localPosition.y < this.endY - 32);
             }

@@ -61,14 +61,14 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
             }
         }
         this.SetState("off");
-        if (((bool)this.radioOn))
+        if (this.radioOn)
         {
             this.SetRadio("off");
         }
     }
     public new virtual void OnTouchDown()
     {
-        if (((bool)this.downTarget) && UnityScript.Lang.Extensions.get_length(this.downFunction) != 0)
+        if (this.downTarget && UnityScript.Lang.Extensions.get_length(this.downFunction) != 0)
         {
             if (UnityScript.Lang.Extensions.get_length(this.downArgument) != 0)
             {
@@ -89,7 +89,7 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     {
         // Out and up send only while a press is active, so a drag that cancels the press sends no
         // up message.
-        if (this.pressing && ((bool)this.outTarget) && UnityScript.Lang.Extensions.get_length(this.outFunction) != 0)
+        if (this.pressing && this.outTarget && UnityScript.Lang.Extensions.get_length(this.outFunction) != 0)
         {
             if (UnityScript.Lang.Extensions.get_length(this.outArgument) != 0)
             {
@@ -108,7 +108,7 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     }
     public new virtual System.Collections.IEnumerator OnTouchUp()
     {
-        if (this.pressing && ((bool)this.upTarget) && UnityScript.Lang.Extensions.get_length(this.upFunction) != 0)
+        if (this.pressing && this.upTarget && UnityScript.Lang.Extensions.get_length(this.upFunction) != 0)
         {
             if (UnityScript.Lang.Extensions.get_length(this.upArgument) != 0)
             {
@@ -163,7 +163,7 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
                 column = 0;
             }
         }
-        if (((bool)this.renderer))
+        if (this.renderer)
         {
             UnityEngine.Vector2 offset = new UnityEngine.Vector2(column * scale.x, 1.0f - scale.y - row * scale.y);
             this.renderer.material.SetTextureOffset("_MainTex", offset);

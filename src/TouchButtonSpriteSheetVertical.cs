@@ -95,7 +95,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 	{
 		// A message is sent only when both a target and a function name are set.
 		// DontRequireReceiver keeps a missing handler silent.
-		if ((bool)downTarget && Extensions.get_length(downFunction) != 0)
+		if (downTarget && Extensions.get_length(downFunction) != 0)
 		{
 			if (Extensions.get_length(downArgument) != 0)
 			{
@@ -116,7 +116,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 	public virtual void OnTouchOut()
 	{
 		// Drag-out messages only follow a press on this button, never a stray out event.
-		if (pressing && (bool)outTarget && Extensions.get_length(outFunction) != 0)
+		if (pressing && outTarget && Extensions.get_length(outFunction) != 0)
 		{
 			if (Extensions.get_length(outArgument) != 0)
 			{
@@ -137,7 +137,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 
 	public virtual IEnumerator OnTouchUp()
 	{
-		if (pressing && (bool)upTarget && Extensions.get_length(upFunction) != 0)
+		if (pressing && upTarget && Extensions.get_length(upFunction) != 0)
 		{
 			if (Extensions.get_length(upArgument) != 0)
 			{
@@ -189,7 +189,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 			row = 0;
 			break;
 		}
-		if ((bool)renderer)
+		if (renderer)
 		{
 			// UV origin is bottom-left, so 1 - scale.y picks the top row. With 2 rows, "off" gives
 			// y 0.5 (top half) and "on" gives y 0 (bottom half). Column stays 0.

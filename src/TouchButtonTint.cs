@@ -58,7 +58,7 @@ public class TouchButtonTint : MonoBehaviour
 
 	public virtual void OnTouchDown()
 	{
-		if ((bool)downTarget && Extensions.get_length(downFunction) != 0)
+		if (downTarget && Extensions.get_length(downFunction) != 0)
 		{
 			if (Extensions.get_length(downArgument) != 0)
 			{
@@ -78,7 +78,7 @@ public class TouchButtonTint : MonoBehaviour
 
 	public virtual void OnTouchOut()
 	{
-		if (pressing && (bool)outTarget && Extensions.get_length(outFunction) != 0)
+		if (pressing && outTarget && Extensions.get_length(outFunction) != 0)
 		{
 			if (Extensions.get_length(outArgument) != 0)
 			{
@@ -99,7 +99,7 @@ public class TouchButtonTint : MonoBehaviour
 
 	public virtual IEnumerator OnTouchUp()
 	{
-		if (pressing && (bool)upTarget && Extensions.get_length(upFunction) != 0)
+		if (pressing && upTarget && Extensions.get_length(upFunction) != 0)
 		{
 			if (Extensions.get_length(upArgument) != 0)
 			{
@@ -134,7 +134,7 @@ public class TouchButtonTint : MonoBehaviour
 		{
 			state = "on";
 		}
-		if ((bool)renderer)
+		if (renderer)
 		{
 			if (state == "on")
 			{

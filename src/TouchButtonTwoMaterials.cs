@@ -104,7 +104,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void OnTouchDown()
 	{
-		if ((bool)downTarget && Extensions.get_length(downFunction) != 0)
+		if (downTarget && Extensions.get_length(downFunction) != 0)
 		{
 			if (Extensions.get_length(downArgument) != 0)
 			{
@@ -124,7 +124,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void OnTouchOut()
 	{
-		if (pressing && (bool)outTarget && Extensions.get_length(outFunction) != 0)
+		if (pressing && outTarget && Extensions.get_length(outFunction) != 0)
 		{
 			if (Extensions.get_length(outArgument) != 0)
 			{
@@ -144,7 +144,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual IEnumerator OnTouchUp()
 	{
-		if (pressing && (bool)upTarget && Extensions.get_length(upFunction) != 0)
+		if (pressing && upTarget && Extensions.get_length(upFunction) != 0)
 		{
 			if (Extensions.get_length(upArgument) != 0)
 			{
@@ -178,7 +178,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 			state = "on";
 		}
 		// Nothing is toggled unless both children exist, but currentState is still updated.
-		if ((bool)stateOff && (bool)stateOn)
+		if (stateOff && stateOn)
 		{
 			switch (state)
 			{

@@ -25,24 +25,24 @@ public static class Text
 		// Removes the title and its marker from the body before wrapping; the other markers become
 		// line breaks again.
 		value = value.Replace(title + "�", string.Empty).Replace("�", "\n");
-		if (Extensions.get_length(value) <= limit && title.Length == 0)
+		if (value.Length <= limit && title.Length == 0)
 		{
 			return value;
 		}
 		string[] words = value.Split(' ');
 		UnityScript.Lang.Array lines = new string[1] { string.Empty };
-		for (int i = 0; i < Extensions.get_length(words); i++)
+		for (int i = 0; i < words.Length; i++)
 		{
 			string word = words[i];
 			string lastLine = lines[lines.length - 1].ToString();
 			string separator = string.Empty;
-			if (Extensions.get_length(lastLine) != 0)
+			if (lastLine.Length != 0)
 			{
 				separator = " ";
 			}
 			string candidate = lastLine + separator + word;
 			// A single word longer than limit still goes on its own line and exceeds the limit.
-			if (Extensions.get_length(candidate) > limit)
+			if (candidate.Length > limit)
 			{
 				lines.Push(word);
 			}

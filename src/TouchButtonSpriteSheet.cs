@@ -68,9 +68,9 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     }
     public new virtual void OnTouchDown()
     {
-        if (this.downTarget && UnityScript.Lang.Extensions.get_length(this.downFunction) != 0)
+        if (this.downTarget && this.downFunction.Length != 0)
         {
-            if (UnityScript.Lang.Extensions.get_length(this.downArgument) != 0)
+            if (this.downArgument.Length != 0)
             {
                 this.downTarget.SendMessage(this.downFunction, this.downArgument, UnityEngine.SendMessageOptions.DontRequireReceiver);
             }
@@ -89,9 +89,9 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     {
         // Out and up send only while a press is active, so a drag that cancels the press sends no
         // up message.
-        if (this.pressing && this.outTarget && UnityScript.Lang.Extensions.get_length(this.outFunction) != 0)
+        if (this.pressing && this.outTarget && this.outFunction.Length != 0)
         {
-            if (UnityScript.Lang.Extensions.get_length(this.outArgument) != 0)
+            if (this.outArgument.Length != 0)
             {
                 this.outTarget.SendMessage(this.outFunction, this.outArgument, UnityEngine.SendMessageOptions.DontRequireReceiver);
             }
@@ -108,9 +108,9 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     }
     public new virtual System.Collections.IEnumerator OnTouchUp()
     {
-        if (this.pressing && this.upTarget && UnityScript.Lang.Extensions.get_length(this.upFunction) != 0)
+        if (this.pressing && this.upTarget && this.upFunction.Length != 0)
         {
-            if (UnityScript.Lang.Extensions.get_length(this.upArgument) != 0)
+            if (this.upArgument.Length != 0)
             {
                 this.upTarget.SendMessage(this.upFunction, this.upArgument, UnityEngine.SendMessageOptions.DontRequireReceiver);
             }
@@ -211,21 +211,21 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
     }
     public virtual void SetDownTarget(string tag)
     {
-        if (UnityScript.Lang.Extensions.get_length(tag) != 0)
+        if (tag.Length != 0)
         {
             this.downTarget = UnityEngine.GameObject.FindWithTag(tag);
         }
     }
     public virtual void SetOutTarget(string tag)
     {
-        if (UnityScript.Lang.Extensions.get_length(tag) != 0)
+        if (tag.Length != 0)
         {
             this.outTarget = UnityEngine.GameObject.FindWithTag(tag);
         }
     }
     public virtual void SetUpTarget(string tag)
     {
-        if (UnityScript.Lang.Extensions.get_length(tag) != 0)
+        if (tag.Length != 0)
         {
             this.upTarget = UnityEngine.GameObject.FindWithTag(tag);
         }

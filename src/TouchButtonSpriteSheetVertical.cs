@@ -95,9 +95,9 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 	{
 		// A message is sent only when both a target and a function name are set.
 		// DontRequireReceiver keeps a missing handler silent.
-		if (downTarget && Extensions.get_length(downFunction) != 0)
+		if (downTarget && downFunction.Length != 0)
 		{
-			if (Extensions.get_length(downArgument) != 0)
+			if (downArgument.Length != 0)
 			{
 				downTarget.SendMessage(downFunction, downArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -116,9 +116,9 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 	public virtual void OnTouchOut()
 	{
 		// Drag-out messages only follow a press on this button, never a stray out event.
-		if (pressing && outTarget && Extensions.get_length(outFunction) != 0)
+		if (pressing && outTarget && outFunction.Length != 0)
 		{
-			if (Extensions.get_length(outArgument) != 0)
+			if (outArgument.Length != 0)
 			{
 				outTarget.SendMessage(outFunction, outArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -137,9 +137,9 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 
 	public virtual IEnumerator OnTouchUp()
 	{
-		if (pressing && upTarget && Extensions.get_length(upFunction) != 0)
+		if (pressing && upTarget && upFunction.Length != 0)
 		{
-			if (Extensions.get_length(upArgument) != 0)
+			if (upArgument.Length != 0)
 			{
 				upTarget.SendMessage(upFunction, upArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -239,7 +239,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 	public virtual void SetDownTarget(string tag)
 	{
 		// An empty tag leaves the current target as it is and does not clear it.
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			downTarget = GameObject.FindWithTag(tag);
 		}
@@ -247,7 +247,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 
 	public virtual void SetOutTarget(string tag)
 	{
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			outTarget = GameObject.FindWithTag(tag);
 		}
@@ -255,7 +255,7 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 
 	public virtual void SetUpTarget(string tag)
 	{
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			upTarget = GameObject.FindWithTag(tag);
 		}

@@ -58,9 +58,9 @@ public class TouchButtonTint : MonoBehaviour
 
 	public virtual void OnTouchDown()
 	{
-		if (downTarget && Extensions.get_length(downFunction) != 0)
+		if (downTarget && downFunction.Length != 0)
 		{
-			if (Extensions.get_length(downArgument) != 0)
+			if (downArgument.Length != 0)
 			{
 				downTarget.SendMessage(downFunction, downArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -78,9 +78,9 @@ public class TouchButtonTint : MonoBehaviour
 
 	public virtual void OnTouchOut()
 	{
-		if (pressing && outTarget && Extensions.get_length(outFunction) != 0)
+		if (pressing && outTarget && outFunction.Length != 0)
 		{
-			if (Extensions.get_length(outArgument) != 0)
+			if (outArgument.Length != 0)
 			{
 				outTarget.SendMessage(outFunction, outArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -99,9 +99,9 @@ public class TouchButtonTint : MonoBehaviour
 
 	public virtual IEnumerator OnTouchUp()
 	{
-		if (pressing && upTarget && Extensions.get_length(upFunction) != 0)
+		if (pressing && upTarget && upFunction.Length != 0)
 		{
-			if (Extensions.get_length(upArgument) != 0)
+			if (upArgument.Length != 0)
 			{
 				upTarget.SendMessage(upFunction, upArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -168,7 +168,7 @@ public class TouchButtonTint : MonoBehaviour
 	{
 		// The tag field is stored even when empty, but an empty tag keeps the old target object.
 		downTargetTag = tag;
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			downTarget = GameObject.FindWithTag(tag);
 		}
@@ -177,7 +177,7 @@ public class TouchButtonTint : MonoBehaviour
 	public virtual void SetOutTarget(string tag)
 	{
 		outTargetTag = tag;
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			outTarget = GameObject.FindWithTag(tag);
 		}
@@ -186,7 +186,7 @@ public class TouchButtonTint : MonoBehaviour
 	public virtual void SetUpTarget(string tag)
 	{
 		upTargetTag = tag;
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			upTarget = GameObject.FindWithTag(tag);
 		}

@@ -104,9 +104,9 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void OnTouchDown()
 	{
-		if (downTarget && Extensions.get_length(downFunction) != 0)
+		if (downTarget && downFunction.Length != 0)
 		{
-			if (Extensions.get_length(downArgument) != 0)
+			if (downArgument.Length != 0)
 			{
 				downTarget.SendMessage(downFunction, downArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -124,9 +124,9 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void OnTouchOut()
 	{
-		if (pressing && outTarget && Extensions.get_length(outFunction) != 0)
+		if (pressing && outTarget && outFunction.Length != 0)
 		{
-			if (Extensions.get_length(outArgument) != 0)
+			if (outArgument.Length != 0)
 			{
 				outTarget.SendMessage(outFunction, outArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -144,9 +144,9 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual IEnumerator OnTouchUp()
 	{
-		if (pressing && upTarget && Extensions.get_length(upFunction) != 0)
+		if (pressing && upTarget && upFunction.Length != 0)
 		{
-			if (Extensions.get_length(upArgument) != 0)
+			if (upArgument.Length != 0)
 			{
 				upTarget.SendMessage(upFunction, upArgument, SendMessageOptions.DontRequireReceiver);
 			}
@@ -238,7 +238,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void SetDownTarget(string tag)
 	{
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			downTarget = GameObject.FindWithTag(tag);
 		}
@@ -246,7 +246,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void SetOutTarget(string tag)
 	{
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			outTarget = GameObject.FindWithTag(tag);
 		}
@@ -254,7 +254,7 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 
 	public virtual void SetUpTarget(string tag)
 	{
-		if (Extensions.get_length(tag) != 0)
+		if (tag.Length != 0)
 		{
 			upTarget = GameObject.FindWithTag(tag);
 		}

@@ -69,12 +69,6 @@ namespace UnityScript.Lang
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
 
-	public static class Extensions
-	{
-		public static int get_length(System.Array a) => a.Length;
-		public static int get_length(string a) => a.Length;
-	}
-
 	public static class UnityBuiltins
 	{
 		/// <summary>Leading number of the text, 0 when there is none (as UnityScript).</summary>

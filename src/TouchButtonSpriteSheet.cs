@@ -196,9 +196,9 @@ public class TouchButtonSpriteSheet : UnityEngine.MonoBehaviour
         }
         this.currentState = state;
     }
-    public virtual void SetSelected(string @bool)
+    public virtual void SetSelected(string value)
     {
-        if (@bool == "true")
+        if (value == "true")
         {
             this.selected = true;
             this.SetState("on");

@@ -221,10 +221,10 @@ public class TouchButtonSpriteSheetVertical : MonoBehaviour
 		currentState = state;
 	}
 
-	public virtual void SetSelected(string @bool)
+	public virtual void SetSelected(string value)
 	{
 		// Only the exact string "true" selects. Any other value, including null, deselects.
-		if (@bool == "true")
+		if (value == "true")
 		{
 			selected = true;
 			SetState("on");

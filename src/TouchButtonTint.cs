@@ -150,9 +150,9 @@ public class TouchButtonTint : MonoBehaviour
 		currentState = state;
 	}
 
-	public virtual void SetSelected(string @bool)
+	public virtual void SetSelected(string value)
 	{
-		if (@bool == "true")
+		if (value == "true")
 		{
 			selected = true;
 			SetState("on");

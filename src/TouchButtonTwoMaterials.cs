@@ -222,9 +222,9 @@ public class TouchButtonTwoMaterials : MonoBehaviour
 		currentState = state;
 	}
 
-	public virtual void SetSelected(string @bool)
+	public virtual void SetSelected(string value)
 	{
-		if (@bool == "true")
+		if (value == "true")
 		{
 			selected = true;
 			SetState("on");

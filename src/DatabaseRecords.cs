@@ -10,7 +10,8 @@ public class DatabaseTile
     public int id;
     public DatabaseTileLayout[] layouts = new DatabaseTileLayout[]{};
     /// <summary>
-    /// These counts are not read in the code here.
+    /// Layouts per difficulty, counted as Database loads them; Scroller draws a layout index from
+    /// these ranges.
     /// </summary>
     public int easyLayoutCount;
     public int mediumLayoutCount;
